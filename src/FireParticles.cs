@@ -1,0 +1,52 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class FireParticles : MonoBehaviour
+{
+    private ParticleSystem ps;
+    private BoxCollider2D coll;
+
+    public FireParticles()
+    {
+    }
+
+    private void Awake()
+    {
+        this.ps = base.GetComponent<ParticleSystem>();
+        this.coll = base.GetComponent<BoxCollider2D>();
+    }
+
+    // Use this for initialization
+    void Start()
+    {
+        // Started by string name so StopCoroutine("EmitFire") can halt it.
+        StartCoroutine("EmitFire");
+    }
+
+    private IEnumerator EmitFire()
+    {
+        while (true)
+        {
+            this.ps.Play();
+            this.coll.enabled = true;
+            base.Invoke("TurnOffCollider", 2f);
+            // Collider stays on 2 of every 5 seconds; Invoke schedules the switch-off
+            // independently of the wait, so the 2s must stay below the 5s cycle.
+            yield return new WaitForSeconds(5f);
+        }
+    }
+
+    private void TurnOffCollider()
+    {
+        this.coll.enabled = false;
+    }
+
+    private void OnTriggerEnter2D(Collider2D other)
+    {
+        // Only objects tagged "Player" count as hits.
+        if (other.tag == "Player") {
+            GameManager.Instance.PlayerHitHazard();
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace GoogleMobileAds.Api
+{
+    /// <summary>
+    /// Enum denoting user's gender.
+    /// </summary>
+    public enum Gender
+    {
+        /// <summary>
+        /// User's gender is not known or not set.
+        /// </summary>
+        Unknown,
+
+        /// <summary>
+        /// User is a male.
+        /// </summary>
+        Male,
+
+        /// <summary>
+        /// User is a female.
+        /// </summary>
+        Female
+    }
+}
