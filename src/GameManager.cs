@@ -380,8 +380,7 @@ public class GameManager : MonoBehaviour {
             highScore = CalculateHighscore();
         }
         
-        // Coins are added here, before a possible DoubleCoins reward. The doubled amount changes
-        // only coinsThisLevel and the label.
+        // Coins are added here; a DoubleCoins reward later adds the same amount again.
         GlobalManager.Instance.coins += coinsThisLevel;
         ShowGameWonUI(amountOfStars);
         StartCoroutine("IncrementStatGradually");
@@ -461,11 +460,13 @@ public class GameManager : MonoBehaviour {
     
     void GetCoinsReward() {
         if (AdsHandler.Instnance.rewardEarned) {
+            GlobalManager.Instance.coins += coinsThisLevel;
             coinsThisLevel = coinsThisLevel * 2;
             coinsGWLabel.text = coinsThisLevel.ToString();
             doubleCoinsPanel.SetActive(false);
             AdsHandler.Instnance.rewardEarned = false;
             AdsHandler.Instnance.RequestRewardBasedVideo();
+            GlobalManager.Instance.Save();
         } else {
             AdsHandler.Instnance.RequestRewardBasedVideo();
         }

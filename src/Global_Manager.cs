@@ -28,7 +28,7 @@ public class GlobalManager : MonoBehaviour
     {
         // Needs LevelSelectManager.Instance to exist; true only once one Level has been built per
         // level-select button.
-        get { return levelsDataList.Count == LevelSelectManager.Instance.levelSelectButtons.Count; }
+        get { return levelsDataList.Count == LevelSelectManager.Instance.levelsList.Count; }
     }
 
     public float highScore;
@@ -150,6 +150,9 @@ public class GlobalManager : MonoBehaviour
         levelsDataList[currentLevelNumber - 1].IsLevelPassed = isLevelPassed;
         levelsDataList[currentLevelNumber - 1].highScore = newHighScore;
         levelsDataList[currentLevelNumber - 1].AmountOfStars = amountOfStars;
+        // The current level's record follows, so the next win of it compares against this one.
+        highScore = newHighScore;
+        this.amountOfStars = amountOfStars;
 
         // Both lists are written so the level-select view and the saved data stay in step.
         levelsProgressList[currentLevelNumber - 1].IsLevelPassed = isLevelPassed;

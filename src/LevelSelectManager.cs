@@ -246,10 +246,7 @@ public class LevelSelectManager : MonoBehaviour
         levelNameLabel.GetComponent<LocalizedText>().SetText();
         highScore = g_highScore;
 
-        if(levelToLoad == 1)
-        {
-            previousLevelBtn.interactable = false;
-        }
+        previousLevelBtn.interactable = levelToLoad != 1;
 
         // Level numbers are 1-based, so the last level equals levelsList.Count.
         if (levelToLoad == levelsList.Count)
@@ -258,10 +255,10 @@ public class LevelSelectManager : MonoBehaviour
         }
 
 
-        // Passing a level enables Next, which here also overrides the last-level check above.
+        // Passing a level enables Next, but never on the last level.
         if (g_isLevelPassed == true)
         {
-            nextLevelBtn.interactable = true;
+            nextLevelBtn.interactable = levelToLoad != levelsList.Count;
             
 
             highscorePanel.SetActive(true);
@@ -283,8 +280,11 @@ public class LevelSelectManager : MonoBehaviour
                     secondStar.SetActive(true);
                     thirdStar.SetActive(true);
                     break;
-                // Star counts outside 1 to 3 leave the stars as they were last shown.
+                // Star counts outside 1 to 3 show no stars.
                 default:
+                    firstStar.SetActive(false);
+                    secondStar.SetActive(false);
+                    thirdStar.SetActive(false);
                     break;
 
             }
@@ -325,7 +325,7 @@ public class LevelSelectManager : MonoBehaviour
 
         if (toBe.IsLevelPassed == true)
         {
-            nextLevelBtn.interactable = true;
+            nextLevelBtn.interactable = levelToLoad != levelsList.Count;
 
 
             highscorePanel.SetActive(true);
@@ -348,6 +348,9 @@ public class LevelSelectManager : MonoBehaviour
                     thirdStar.SetActive(true);
                     break;
                 default:
+                    firstStar.SetActive(false);
+                    secondStar.SetActive(false);
+                    thirdStar.SetActive(false);
                     break;
 
             }

@@ -17,7 +17,7 @@ public class Town : MonoBehaviour {
     /// scale eases toward 1.5 or back to 1.
     /// </summary>
     void FixedUpdate() {
-        if (LevelSelectManager.Instance.currentState == LevelSelectManager.StatesInOverworld.userLookingAtMap &&
+        if (LevelSelectManager.Instance.currentState == LevelSelectManager.State.townSelect &&
             LevelSelectManager.Instance.currentTown == townNumber) {
             transform.localScale = Vector2.Lerp(transform.localScale, activeScale, Time.deltaTime * 5f);
         }

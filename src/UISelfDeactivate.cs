@@ -2,9 +2,10 @@ using UnityEngine;
 
 public class UISelfDeactivate : MonoBehaviour
 {
-    void Awake()
+    void OnEnable()
     {
-        // Awake runs once per object, so the 5 s timer counts only from the first activation.
+        // The 5 s timer counts from each activation.
+        CancelInvoke("SelfDeactivate");
         Invoke("SelfDeactivate", 5f);
     }
 

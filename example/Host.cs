@@ -1,0 +1,199 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityStandardAssets.CrossPlatformInput;
+
+/// <summary>
+/// Plays the engine's part: registers the build list, loads Menu, passes on the player's commands,
+/// runs a frame after each and tells what a player would see change.
+/// </summary>
+public static class Host
+{
+    class View
+    {
+        public string scene;
+        public readonly Dictionary<GameObject, bool> shown = new Dictionary<GameObject, bool>();
+        public readonly Dictionary<Button, bool> enabled = new Dictionary<Button, bool>();
+        public readonly Dictionary<Text, string> labels = new Dictionary<Text, string>();
+    }
+
+    static readonly Dictionary<string, List<(Button button, Action also)>> wires = new Dictionary<string, List<(Button, Action)>>();
+    static readonly List<(string name, GameObject marker)> addedScenes = new List<(string, GameObject)>();
+    static readonly StringBuilder log = new StringBuilder();
+    static View seen = new View();
+
+    public static string Start()
+    {
+        Engine.Reset();
+        wires.Clear();
+        addedScenes.Clear();
+        log.Clear();
+        seen = new View();
+        Engine.SetBuildList(new[] { "Menu", "LevelSelect", "shop", "Intro" }.Concat(Enumerable.Range(1, 30).Select(n => "Level_" + n)).ToArray());
+        SceneManager.sceneLoaded += Loaded;
+        SceneManager.LoadScene("Menu");
+        Engine.Step(2);
+        return Changes();
+    }
+
+    /// <summary>
+    /// At the end of input: Application.Quit, so progress is saved.
+    /// </summary>
+    public static void Quit() { Application.Quit(); }
+
+    public static void ClearWires() { wires.Clear(); }
+
+    /// <summary>
+    /// A tap on the button runs that handler ("Object Method"), and also what the button does
+    /// beside it; a handler with buttons runs only from one that is shown and enabled.
+    /// </summary>
+    public static void Wire(Button button, string handler, Action also = null)
+    {
+        if (!wires.ContainsKey(handler)) wires[handler] = new List<(Button, Action)>();
+        wires[handler].Add((button, also));
+    }
+
+    static void Loaded(Scene scene, LoadSceneMode mode)
+    {
+        int before = Engine.Objects.Count;
+        Scenes.Build(scene, mode);
+        if (mode != LoadSceneMode.Additive) return;
+        addedScenes.Add((scene.name, Engine.Objects[before]));
+        log.AppendLine(scene.name + " opened");
+    }
+
+    /// <summary>
+    /// An object by name (a clone's too, or else by tag); "Name/2" is its third child.
+    /// </summary>
+    public static GameObject Find(string path)
+    {
+        string[] parts = path.Split('/');
+        List<GameObject> all = Engine.Objects.OrderBy(o => !o.activeInHierarchy).ToList();
+        GameObject go = all.FirstOrDefault(o => o.name == parts[0]) ?? all.FirstOrDefault(o => o.name == parts[0] + "(Clone)")
+            ?? all.FirstOrDefault(o => o.tag == parts[0]);
+        foreach (string part in parts.Skip(1))
+        {
+            if (go == null) break;
+            go = int.TryParse(part, out int i) ? go.transform.GetChild(i).gameObject
+                : all.FirstOrDefault(o => o.transform.parent == go.transform && o.name == part);
+        }
+        return go;
+    }
+
+    public static string Do(string command)
+    {
+        string[] words = command.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        string refused = null;
+        switch (words[0])
+        {
+            case "wait":
+                Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+                break;
+            case "axis":
+                CrossPlatformInputManager.SetAxis(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
+                Engine.Step();
+                break;
+            case "press":
+                CrossPlatformInputManager.SetAxis(words[1], 1);
+                CrossPlatformInputManager.SetButtonDown(words[1]);
+                Engine.Step();
+                CrossPlatformInputManager.SetButtonUp(words[1]);
+                CrossPlatformInputManager.SetAxisZero(words[1]);
+                break;
+            case "swipe":
+                Engine.SetTouches(new Touch { phase = TouchPhase.Began, position = new Vector2(400, 300) });
+                Engine.Step();
+                Engine.SetTouches(new Touch { phase = TouchPhase.Ended, position = new Vector2(400 + float.Parse(words[1], CultureInfo.InvariantCulture), 300) });
+                Engine.Step();
+                break;
+            default:
+                refused = Tap(words);
+                Engine.Step();
+                break;
+        }
+        return refused + Changes();
+    }
+
+    static string Tap(string[] words)
+    {
+        GameObject target = Find(words[0]);
+        if (target == null) throw new ArgumentException("no object " + words[0]);
+        if (words.Length < 2) throw new ArgumentException("say what to call on " + target.name);
+        if (!target.activeInHierarchy) return "(" + target.name + " is not on screen)\n";
+        Button own = target.GetComponent<Button>();
+        if (own != null && !own.interactable) return "(" + target.name + " is disabled)\n";
+        (Button button, Action also) usable = (null, null);
+        if (wires.TryGetValue(target.name + " " + words[1], out List<(Button button, Action also)> buttons))
+        {
+            usable = buttons.FirstOrDefault(w => w.button != null && w.button.gameObject.activeInHierarchy && w.button.interactable);
+            if (usable.button == null) return "(no button for " + words[1] + " is shown and enabled)\n";
+        }
+        target.SendMessage(words[1], Argument(target, words[1], words.Length > 2 ? words[2] : null));
+        usable.also?.Invoke();
+        return null;
+    }
+
+    /// <summary>
+    /// A number or a word, or for a contact the named object's collider (or a Collision2D with it).
+    /// </summary>
+    static object Argument(GameObject target, string method, string word)
+    {
+        ParameterInfo p = target.GetComponents<MonoBehaviour>()
+            .Select(c => c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            .FirstOrDefault(m => m != null)?.GetParameters().FirstOrDefault();
+        if (p == null || word == null) return null;
+        if (p.ParameterType == typeof(string)) return word;
+        if (p.ParameterType == typeof(float)) return float.Parse(word, CultureInfo.InvariantCulture);
+        if (p.ParameterType == typeof(int)) return int.Parse(word);
+        GameObject other = Find(word);
+        if (other == null) throw new ArgumentException("no object " + word);
+        Collider2D collider = other.GetComponent<Collider2D>();
+        return p.ParameterType == typeof(Collision2D) ? new Collision2D(collider) : collider;
+    }
+
+    static View Look()
+    {
+        var view = new View { scene = SceneManager.GetActiveScene().name };
+        foreach (GameObject go in Engine.Objects)
+        {
+            view.shown[go] = go.activeSelf;
+            Button button = go.GetComponent<Button>();
+            if (button != null) view.enabled[button] = button.interactable;
+            Text label = go.GetComponent<Text>();
+            if (label != null && go.activeInHierarchy) view.labels[label] = label.text;
+        }
+        return view;
+    }
+
+    /// <summary>
+    /// The scene, scenes opened or closed over it, panels shown or hidden, buttons enabled or
+    /// disabled, and each shown label's new text.
+    /// </summary>
+    static string Changes()
+    {
+        View now = Look();
+        var text = new StringBuilder();
+        if (now.scene != seen.scene) text.AppendLine("scene: " + now.scene);
+        text.Append(log);
+        log.Clear();
+        foreach ((string name, GameObject marker) in addedScenes.Where(s => s.marker == null).ToList())
+        {
+            text.AppendLine(name + " closed");
+            addedScenes.Remove((name, marker));
+        }
+        foreach (KeyValuePair<GameObject, bool> go in now.shown)
+            if (seen.shown.TryGetValue(go.Key, out bool was) && was != go.Value) text.AppendLine(go.Key.name + (go.Value ? " shown" : " hidden"));
+        foreach (KeyValuePair<Button, bool> button in now.enabled)
+            if (seen.enabled.TryGetValue(button.Key, out bool was) && was != button.Value) text.AppendLine(button.Key.name + (button.Value ? " enabled" : " disabled"));
+        foreach (KeyValuePair<Text, string> label in now.labels)
+            if (!seen.labels.TryGetValue(label.Key, out string old) || old != label.Value) text.AppendLine(label.Key.name + ": " + label.Value);
+        seen = now;
+        return text.ToString();
+    }
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class Bullet : MonoBehaviour
+{
+    public float speed;
+
+    [HideInInspector]
+    public Vector2 velocity;
+
+    private Rigidbody2D rb2d;
+
+    private void Awake()
+    {
+        rb2d = GetComponent<Rigidbody2D>();
+    }
+
+    private void Start()
+    {
+        // velocity is set by the shooter after Awake, so it is applied here in Start.
+        rb2d.velocity = velocity * speed;
+    }
+
+    /// <summary>
+    /// Any collision destroys the bullet; only the player takes damage.
+    /// </summary>
+    private void OnCollisionEnter2D(Collision2D coll)
+    {
+        if (coll.collider.tag == "Player")
+        {
+            GameManager.Instance.PlayerHitHazard();
+        }
+
+        Destroy(this.gameObject);
+    }
+}

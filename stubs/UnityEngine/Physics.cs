@@ -1,0 +1,131 @@
+// Stand-ins for Unity's 2-D physics, kept plain: bodies move by their velocity (forces added at the
+// step), colliders are boxes from position and size, raycasts test those boxes, and a hinge's motor
+// turns it within its limits. No gravity and no contact solving: contacts come from the host.
+namespace UnityEngine
+{
+    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+
+    public class Rigidbody2D : Component
+    {
+        public RigidbodyType2D bodyType;
+        public Vector2 velocity;
+        public float rotation;
+        public float gravityScale = 1;
+        public float mass = 1;
+        Vector2 force;
+        Vector2? moveTo;
+        float? turnTo;
+
+        public Vector2 position { get { return transform.position; } set { transform.position = value; } }
+
+        public void AddForce(Vector2 f) { force += f; }
+
+        public void MovePosition(Vector2 p) { moveTo = p; }
+
+        public void MoveRotation(float angle) { turnTo = angle; }
+
+        internal void Step(float dt)
+        {
+            velocity += force / mass * dt;
+            force = Vector2.zero;
+            if (moveTo.HasValue) position = moveTo.Value;
+            else if (bodyType != RigidbodyType2D.Static) position += velocity * dt;
+            if (turnTo.HasValue) rotation = turnTo.Value;
+            moveTo = null;
+            turnTo = null;
+        }
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public Vector2 offset;
+        public Vector2 size = Vector2.one;
+
+        public Bounds bounds { get { return new Bounds((Vector2)transform.position + offset, size); } }
+    }
+
+    public class BoxCollider2D : Collider2D { }
+
+    public class CapsuleCollider2D : Collider2D { }
+
+    public class Collision2D
+    {
+        public Collision2D(Collider2D collider) { this.collider = collider; }
+
+        public Collider2D collider { get; }
+    }
+
+    public struct LayerMask
+    {
+        public int value;
+
+        public static implicit operator int(LayerMask mask) { return mask.value; }
+        public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
+    }
+
+    public struct RaycastHit2D
+    {
+        public Collider2D collider;
+        public float distance;
+
+        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
+    }
+
+    public static class Physics2D
+    {
+        /// <summary>
+        /// The first enabled collider of an active object on those layers that the segment touches,
+        /// one it starts inside included.
+        /// </summary>
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask = ~4)
+        {
+            Vector2 d = direction.normalized * distance;
+            var best = new RaycastHit2D { distance = float.MaxValue };
+            foreach (Collider2D c in Engine.Live<Collider2D>())
+            {
+                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                Bounds b = c.bounds;
+                float enter = 0, exit = 1;
+                if (!Slab(origin.x, d.x, b.min.x, b.max.x, ref enter, ref exit)) continue;
+                if (!Slab(origin.y, d.y, b.min.y, b.max.y, ref enter, ref exit)) continue;
+                if (enter * distance < best.distance) best = new RaycastHit2D { collider = c, distance = enter * distance };
+            }
+            return best;
+        }
+
+        static bool Slab(float o, float d, float min, float max, ref float enter, ref float exit)
+        {
+            if (System.Math.Abs(d) < 1e-9f) return o >= min && o <= max;
+            float t1 = (min - o) / d, t2 = (max - o) / d;
+            enter = System.Math.Max(enter, System.Math.Min(t1, t2));
+            exit = System.Math.Min(exit, System.Math.Max(t1, t2));
+            return enter <= exit;
+        }
+    }
+
+    public struct JointMotor2D
+    {
+        public float motorSpeed;
+        public float maxMotorTorque;
+    }
+
+    public struct JointAngleLimits2D
+    {
+        public float min;
+        public float max;
+    }
+
+    public class HingeJoint2D : Behaviour
+    {
+        public JointMotor2D motor;
+        public JointAngleLimits2D limits;
+
+        public float jointAngle { get; private set; }
+
+        internal void Step(float dt)
+        {
+            jointAngle = Mathf.Clamp(jointAngle + motor.motorSpeed * dt, limits.min, limits.max);
+        }
+    }
+}
