@@ -53,7 +53,7 @@ namespace UnityEngine
             }
         }
 
-        public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+        public Transform parent { get { return parentTransform; } }
 
         internal Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 

@@ -28,8 +28,6 @@ namespace UnityEngine
 
         public override int GetHashCode() { return base.GetHashCode(); }
 
-        public override string ToString() { return name; }
-
         public static void Destroy(Object obj, float t = 0f) { Engine.Destroy(obj, t); }
 
         public static void DontDestroyOnLoad(Object target)
@@ -38,11 +36,10 @@ namespace UnityEngine
             go.sceneIndex = -1;
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null); }
-
         /// <summary>
-        /// Clones the object with its children and components, re-pointing references into the
-        /// clone; the clone is placed at the parent's position and woken at once.
+        /// Clones the object with its children and components, copying public fields and
+        /// re-pointing references into the clone; the clone is placed at the parent's position and
+        /// woken at once.
         /// </summary>
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
@@ -81,11 +78,8 @@ namespace UnityEngine
         {
             for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
             {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
-                    f.SetValue(to, Map(f.GetValue(from), map));
-                }
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                    if ((f.Attributes & FieldAttributes.NotSerialized) == 0) f.SetValue(to, Map(f.GetValue(from), map));
             }
         }
 

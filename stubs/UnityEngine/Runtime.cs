@@ -208,9 +208,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class HideInInspector : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute { }
-
     [AttributeUsage(AttributeTargets.Class)]
     public class RequireComponent : Attribute
     {
