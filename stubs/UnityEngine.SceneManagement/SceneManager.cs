@@ -49,7 +49,7 @@ namespace UnityEngine.SceneManagement
             {
                 if (mode == LoadSceneMode.Single)
                 {
-                    Engine.DestroyScene(index => index != -1);
+                    Engine.DestroyScenes();
                     active = scene;
                 }
                 Engine.Load(scene.buildIndex, () => sceneLoaded?.Invoke(scene, mode));

@@ -272,10 +272,13 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb && !mb.awoken && !mb.destroyed && mb.gameObject.activeInHierarchy) Enable(mb);
         }
 
-        internal static void DestroyScene(Func<int, bool> which)
+        /// <summary>
+        /// At a Single load: every object not kept by DontDestroyOnLoad.
+        /// </summary>
+        internal static void DestroyScenes()
         {
             foreach (GameObject go in objects.ToArray())
-                if (go.transform.parent == null && which(go.sceneIndex)) DestroyNow(go);
+                if (go.transform.parent == null && go.sceneIndex != -1) DestroyNow(go);
         }
 
         internal static void Destroy(Object obj, float seconds)
