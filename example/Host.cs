@@ -25,20 +25,23 @@ public static class Host
 
     static readonly Dictionary<string, List<(Button button, Action also)>> wires = new Dictionary<string, List<(Button, Action)>>();
     static readonly List<(string name, GameObject marker)> addedScenes = new List<(string, GameObject)>();
+    static readonly List<(GameObject target, Collider2D own, Collider2D other)> triggers = new List<(GameObject, Collider2D, Collider2D)>();
     static readonly StringBuilder log = new StringBuilder();
     static View seen = new View();
+    static bool loadedNow;
 
     public static string Start()
     {
         Engine.Reset();
         wires.Clear();
         addedScenes.Clear();
+        triggers.Clear();
         log.Clear();
         seen = new View();
         Engine.SetBuildList(new[] { "Menu", "LevelSelect", "shop", "Intro" }.Concat(Enumerable.Range(1, 30).Select(n => "Level_" + n)).ToArray());
         SceneManager.sceneLoaded += Loaded;
         SceneManager.LoadScene("Menu");
-        Engine.Step(2);
+        Frames(2);
         return Changes();
     }
 
@@ -59,10 +62,37 @@ public static class Host
         wires[handler].Add((button, also));
     }
 
+    /// <summary>
+    /// Runs frames, ending the trigger contacts whose collider went off; a scene loaded in the last
+    /// one gets a frame more, so that what its Start changes is printed with it.
+    /// </summary>
+    static void Frames(int count)
+    {
+        for (int n = 0; n < count || loadedNow; n++)
+        {
+            loadedNow = false;
+            Engine.Step();
+            foreach ((GameObject target, Collider2D own, Collider2D other) t in triggers.Where(t => Off(t.own) || Off(t.other)).ToList())
+            {
+                triggers.Remove(t);
+                if (t.target != null && t.target.activeInHierarchy) t.target.SendMessage("OnTriggerExit2D", t.other, SendMessageOptions.DontRequireReceiver);
+            }
+        }
+    }
+
+    static bool Off(Collider2D collider) { return collider == null || !collider.enabled || !collider.gameObject.activeInHierarchy; }
+
     static void Loaded(Scene scene, LoadSceneMode mode)
     {
         int before = Engine.Objects.Count;
         Scenes.Build(scene, mode);
+        loadedNow = true;
+        foreach (GameObject go in Engine.Objects.Skip(before))
+        {
+            seen.shown[go] = go.activeSelf;
+            Button button = go.GetComponent<Button>();
+            if (button != null) seen.enabled[button] = button.interactable;
+        }
         if (mode != LoadSceneMode.Additive) return;
         addedScenes.Add((scene.name, Engine.Objects[before]));
         log.AppendLine(scene.name + " opened");
@@ -93,28 +123,28 @@ public static class Host
         switch (words[0])
         {
             case "wait":
-                Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+                Frames((int)Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) * 50));
                 break;
             case "axis":
                 CrossPlatformInputManager.SetAxis(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
-                Engine.Step();
+                Frames(1);
                 break;
             case "press":
                 CrossPlatformInputManager.SetAxis(words[1], 1);
                 CrossPlatformInputManager.SetButtonDown(words[1]);
-                Engine.Step();
+                Frames(1);
                 CrossPlatformInputManager.SetButtonUp(words[1]);
                 CrossPlatformInputManager.SetAxisZero(words[1]);
                 break;
             case "swipe":
                 Engine.SetTouches(new Touch { phase = TouchPhase.Began, position = new Vector2(400, 300) });
-                Engine.Step();
+                Frames(1);
                 Engine.SetTouches(new Touch { phase = TouchPhase.Ended, position = new Vector2(400 + float.Parse(words[1], CultureInfo.InvariantCulture), 300) });
-                Engine.Step();
+                Frames(1);
                 break;
             default:
                 refused = Tap(words);
-                Engine.Step();
+                Frames(1);
                 break;
         }
         return refused + Changes();
@@ -134,7 +164,17 @@ public static class Host
             usable = buttons.FirstOrDefault(w => w.button != null && w.button.gameObject.activeInHierarchy && w.button.interactable);
             if (usable.button == null) return "(no button for " + words[1] + " is shown and enabled)\n";
         }
-        target.SendMessage(words[1], Argument(target, words[1], words.Length > 2 ? words[2] : null));
+        ParameterInfo p = target.GetComponents<MonoBehaviour>()
+            .Select(c => c.GetType().GetMethod(words[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            .FirstOrDefault(m => m != null)?.GetParameters().FirstOrDefault();
+        if (p != null && words.Length < 3) return "(" + words[1] + " takes a value)\n";
+        object value = p == null ? null : Argument(p, words[2]);
+        Collider2D collider = target.GetComponent<Collider2D>(), other = value as Collider2D ?? (value as Collision2D)?.collider;
+        if ((value is Collider2D || value is Collision2D) && (Off(collider) || Off(other)))
+            return "(" + (Off(collider) ? target.name : words[2]) + "'s collider is switched off)\n";
+        if (words[1] == "OnTriggerEnter2D") triggers.Add((target, collider, other));
+        if (words[1] == "OnTriggerExit2D") triggers.RemoveAll(t => t.target == target && t.other == other);
+        target.SendMessage(words[1], value);
         usable.also?.Invoke();
         return null;
     }
@@ -142,12 +182,8 @@ public static class Host
     /// <summary>
     /// A number or a word, or for a contact the named object's collider (or a Collision2D with it).
     /// </summary>
-    static object Argument(GameObject target, string method, string word)
+    static object Argument(ParameterInfo p, string word)
     {
-        ParameterInfo p = target.GetComponents<MonoBehaviour>()
-            .Select(c => c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-            .FirstOrDefault(m => m != null)?.GetParameters().FirstOrDefault();
-        if (p == null || word == null) return null;
         if (p.ParameterType == typeof(string)) return word;
         if (p.ParameterType == typeof(float)) return float.Parse(word, CultureInfo.InvariantCulture);
         if (p.ParameterType == typeof(int)) return int.Parse(word);
@@ -173,7 +209,7 @@ public static class Host
 
     /// <summary>
     /// The scene, scenes opened or closed over it, panels shown or hidden, buttons enabled or
-    /// disabled, and each shown label's new text.
+    /// disabled (a new scene's against how it was made), and each shown label's new text.
     /// </summary>
     static string Changes()
     {
@@ -192,7 +228,8 @@ public static class Host
         foreach (KeyValuePair<Button, bool> button in now.enabled)
             if (seen.enabled.TryGetValue(button.Key, out bool was) && was != button.Value) text.AppendLine(button.Key.name + (button.Value ? " enabled" : " disabled"));
         foreach (KeyValuePair<Text, string> label in now.labels)
-            if (!seen.labels.TryGetValue(label.Key, out string old) || old != label.Value) text.AppendLine(label.Key.name + ": " + label.Value);
+            if (seen.labels.TryGetValue(label.Key, out string old) ? old != label.Value : !string.IsNullOrEmpty(label.Value))
+                text.AppendLine(label.Key.name + ": " + label.Value);
         seen = now;
         return text.ToString();
     }

@@ -28,7 +28,11 @@ public static class Scenes
         if (scene.name == "Menu") Menu();
         else if (scene.name == "LevelSelect") LevelSelect();
         else if (scene.name == "shop") Shop();
-        else if (scene.name == "Intro") Initiate.Fade("Level_1", Color.black, 1);
+        else if (scene.name == "Intro")
+        {
+            SoundManager.Instance.SwitchClip("game");
+            Initiate.Fade("Level_1", Color.black, 1);
+        }
         else Level(int.Parse(scene.name.Substring("Level_".Length)));
     }
 
@@ -133,6 +137,8 @@ public static class Scenes
         Text settingsTitle = Label("SettingsTitle", mm.settingsPanel, "", "settings_label");
         mm.masterSlider = Make("MasterSlider", mm.settingsPanel).AddComponent<Slider>();
         mm.musicSlider = Make("MusicSlider", mm.settingsPanel).AddComponent<Slider>();
+        mm.masterSlider.onValueChanged.AddListener(mm.SetMasterVol);
+        mm.musicSlider.onValueChanged.AddListener(mm.SetMusicVol);
         Btn("CloseSettingsButton", mm.settingsPanel, mm, "CloseSettings");
         mm.lablesToRefresh = new[] { play, shop, infoTitle, settingsTitle }.Select(t => t.GetComponent<LocalizedText>()).ToList();
     }
@@ -268,7 +274,7 @@ public static class Scenes
         GameObject bullet = Prefab("PlayerBullet", p =>
         {
             p.tag = "PlayerMissile";
-            Body(p, RigidbodyType2D.Dynamic);
+            Body(p, RigidbodyType2D.Dynamic).gravityScale = 0;
             p.AddComponent<SpriteRenderer>();
             Collider<BoxCollider2D>(p, 0.3f, 0.3f);
             p.AddComponent<PlayerBullet>().speed = 20;
@@ -289,7 +295,8 @@ public static class Scenes
             p.AddComponent<SpriteRenderer>();
             Body(p, RigidbodyType2D.Dynamic).gravityScale = 2;
             p.AddComponent<Animator>();
-            Collider<CapsuleCollider2D>(p, 1, 2);
+            // below the pivot, so that the foot probes reach into the ground and the side ones clear it
+            Collider<CapsuleCollider2D>(p, 1, 2).offset = new Vector2(0, -0.5f);
             Player player = p.AddComponent<Player>();
             player.audioSource = p.AddComponent<AudioSource>();
             player.layerMask = 1 << GroundLayer;
@@ -340,10 +347,12 @@ public static class Scenes
         gm.pausePanel = Make("PausePanel", ui, active: false);
         gm.pauseButton = Btn("PauseButton", ui, gm, "PauseWithFreeze", () => gm.pausePanel.SetActive(true)).gameObject;
         Btn("ResumeButton", gm.pausePanel, gm, "UnPauseWithFreeze", () => gm.pausePanel.SetActive(false));
-        Btn("PauseRestartButton", gm.pausePanel, gm, "RestartLvel");
-        Btn("PauseLevelSelectButton", gm.pausePanel, gm, "GoToLevelSelect");
+        Btn("PauseRestartButton", gm.pausePanel, gm, "RestartLvel", gm.ResetTimeScale);
+        Btn("PauseLevelSelectButton", gm.pausePanel, gm, "GoToLevelSelect", gm.ResetTimeScale);
         gm.masterSlider = Make("MasterSlider", gm.pausePanel).AddComponent<Slider>();
         gm.musicSlider = Make("MusicSlider", gm.pausePanel).AddComponent<Slider>();
+        gm.masterSlider.onValueChanged.AddListener(gm.SetMasterVol);
+        gm.musicSlider.onValueChanged.AddListener(gm.SetMusicVol);
 
         gm.ressurectForAdPanel = Make("RessurectForAdPanel", ui, active: false);
         gm.resAvailableLabel = Label("ResAvailableLabel", gm.ressurectForAdPanel, "", "0_label");
@@ -442,6 +451,7 @@ public static class Scenes
         fire.AddComponent<FireParticles>();
         GameObject axe = Pickup("SwingingHazard", 33);
         axe.AddComponent<HingeJoint2D>().limits = new JointAngleLimits2D { min = -90, max = 90 };
+        axe.AddComponent<Hazard>();
         SwingingHazard swing = axe.AddComponent<SwingingHazard>();
         swing.speed = 100;
         swing.force = 110;
@@ -474,12 +484,14 @@ public static class Scenes
 
         GameObject walker = Solid("MovingEnemy", 50, 1.5f, true);
         walker.AddComponent<SpriteRenderer>();
+        walker.AddComponent<Hazard>();
         MovingEnemy me = walker.AddComponent<MovingEnemy>();
         me.targetPosition = new Vector2(55, 1.5f);
         me.speed = 2;
         me.power = 300;
         GameObject walkerLeft = Solid("MovingEnemyLeft", 60, 1.5f, true);
         walkerLeft.AddComponent<SpriteRenderer>();
+        walkerLeft.AddComponent<Hazard>();
         MovingEnemyLeft mel = walkerLeft.AddComponent<MovingEnemyLeft>();
         mel.targetPosition = new Vector2(56, 1.5f);
         mel.speed = 2;
@@ -555,7 +567,7 @@ public static class Scenes
     {
         GameObject bullet = Prefab("Bullet", p =>
         {
-            Body(p, RigidbodyType2D.Dynamic);
+            Body(p, RigidbodyType2D.Dynamic).gravityScale = 0;
             Collider<BoxCollider2D>(p, 0.3f, 0.3f);
             p.AddComponent<Bullet>().speed = 8;
         });
@@ -583,7 +595,7 @@ public static class Scenes
         }
         GameObject missile = Prefab("BossMissile", p =>
         {
-            Body(p, RigidbodyType2D.Dynamic);
+            Body(p, RigidbodyType2D.Dynamic).gravityScale = 0;
             Collider<BoxCollider2D>(p, 0.5f, 0.5f);
             p.AddComponent<BossMissile>().speed = 6;
         });
@@ -679,6 +691,7 @@ public static class Scenes
         Body(p);
         Collider<BoxCollider2D>(p);
         p.AddComponent<SpriteRenderer>();
+        p.AddComponent<Hazard>();
         return p;
     }
 }

@@ -21,13 +21,21 @@ public class Bullet : MonoBehaviour
     }
 
     /// <summary>
-    /// Any collision destroys the bullet; only the player takes damage.
+    /// Any collision destroys the bullet; only the player takes damage: a shield in a boss level,
+    /// else the hit kills.
     /// </summary>
     private void OnCollisionEnter2D(Collision2D coll)
     {
         if (coll.collider.tag == "Player")
         {
-            GameManager.Instance.PlayerHitHazard();
+            if (GameManager.Instance.levelType == GameManager.LevelType.boss)
+            {
+                GameManager.Instance.PlayerHitDuringBossLevel();
+            }
+            else
+            {
+                GameManager.Instance.PlayerHitHazard();
+            }
         }
 
         Destroy(this.gameObject);

@@ -386,13 +386,13 @@ public class GameManager : MonoBehaviour {
         StartCoroutine("IncrementStatGradually");
         
         // Level data is saved when the star count improves, or when the stars tie and the score is
-        // higher. A lower star count never overwrites saved data.
+        // higher or the level was not passed yet. A lower star count never overwrites saved data.
         if (amountOfStars > GlobalManager.Instance.amountOfStars) {
             GlobalManager.Instance.UpdateTotalAmountOfStarsIfNeeded(amountOfStars);
             GlobalManager.Instance.UpdateLevelData(true, highScore, amountOfStars);
             
         } else if (amountOfStars == GlobalManager.Instance.amountOfStars) {
-            if (highScore > GlobalManager.Instance.highScore) {
+            if (highScore > GlobalManager.Instance.highScore || !GlobalManager.Instance.currentLevelIsPassed) {
                 GlobalManager.Instance.UpdateLevelData(true, highScore, amountOfStars);
             }
         }

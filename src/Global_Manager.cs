@@ -147,12 +147,19 @@ public class GlobalManager : MonoBehaviour
 
     public void UpdateLevelData(bool isLevelPassed, float newHighScore, int amountOfStars)
     {
+        // Passing a town's last level for the first time moves the progress on to the next town.
+        if (isLevelPassed && !currentLevelIsPassed && currentLevelNumber % 10 == 0 && currentLevelNumber < amountOfLevels)
+        {
+            currentTownProgressing = currentLevelNumber / 10 + 1;
+        }
+
         levelsDataList[currentLevelNumber - 1].IsLevelPassed = isLevelPassed;
         levelsDataList[currentLevelNumber - 1].highScore = newHighScore;
         levelsDataList[currentLevelNumber - 1].AmountOfStars = amountOfStars;
         // The current level's record follows, so the next win of it compares against this one.
         highScore = newHighScore;
         this.amountOfStars = amountOfStars;
+        currentLevelIsPassed = isLevelPassed;
 
         // Both lists are written so the level-select view and the saved data stay in step.
         levelsProgressList[currentLevelNumber - 1].IsLevelPassed = isLevelPassed;

@@ -20,17 +20,17 @@ public class BossTests : GameTest
         List<GameObject> missiles = Clones("BossMissile");
         Assert.Equal(count, missiles.Count);
         Vector2 aim = ((Vector2)(Player.transform.position - Game.boss.transform.position)).normalized * 6;
-        Assert.All(missiles, m => Assert.Equal(aim, m.GetComponent<Rigidbody2D>().velocity));
+        Assert.Equal(aim, missiles.Last().GetComponent<Rigidbody2D>().velocity);
     }
 
     [Fact]
     public void DayBossShootsThenSpawnsNitroOnThePointsAndBlowsIt()
     {
-        PlayLevel(10);
+        Assert.Contains("ShieldsLabel: 3", PlayLevel(10));
         DayBoss boss = Game.boss.GetComponent<DayBoss>();
         Assert.Equal(DayBoss.Phase.shootPlayer, boss.currentPhase);
         Assert.True(Get<BoxCollider2D>("Shooter1").enabled && Get<BoxCollider2D>("Shooter2").enabled);
-        Do("wait 1");
+        Do("Shooter1 OnTriggerEnter2D Player", "wait 1");
         Assert.Equal(DayBoss.Phase.shootPlayer, boss.currentPhase);
         Assert.False(Get<BoxCollider2D>("Shooter1").enabled || Get<BoxCollider2D>("Shooter2").enabled);
         Do("wait 2");
@@ -50,6 +50,10 @@ public class BossTests : GameTest
         Do("wait 2.5");
         Assert.Equal(DayBoss.Phase.shootPlayer, boss.currentPhase);
         Assert.True(Get<BoxCollider2D>("Shooter1").enabled);
+        // its phase's end ended the contact: one burst only
+        Assert.Equal(10, Clones("Bullet").Count);
+        Do("Bullet OnCollisionEnter2D Player");
+        Assert.Equal("1", Get<Text>("ShieldsLabel").text);
         Assert.False(Find("RessurectForAdPanel").activeSelf);
         Assert.Equal(10, Global.lives);
     }
@@ -151,6 +155,8 @@ public class BossTests : GameTest
         Assert.False(Find("RessurectForAdPanel").activeSelf);
         Do("wait 0.2");
         Assert.True(Find("RessurectForAdPanel").activeSelf);
+        Assert.StartsWith("(Player's collider is switched off)", Do("BossMissile OnCollisionEnter2D Player"));
+        Assert.Equal("0", shields.text);
     }
 
     [Fact]

@@ -62,15 +62,17 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
-    /// From the menu through level select to the level, and past its 3 s input lock.
+    /// From the menu through level select to the level, and past its 3 s input lock; returns what
+    /// was printed up to the level's start.
     /// </summary>
-    protected static void PlayLevel(int level)
+    protected static string PlayLevel(int level)
     {
         PassLevelsBefore(level);
         ToLevelSelect();
         for (int town = 1; town < (level + 9) / 10; town++) Do("swipe -200");
-        Do("Town" + (level + 9) / 10 + " OnMouseUpAsButton", "LevelButton" + level + " Clicked", "LevelSelectManager Play", "wait 2.5");
+        string printed = Do("Town" + (level + 9) / 10 + " OnMouseUpAsButton", "LevelButton" + level + " Clicked", "LevelSelectManager Play", "wait 2.5");
         Assert.Equal("Level_" + level, Scene);
         Do("wait 3");
+        return printed;
     }
 }

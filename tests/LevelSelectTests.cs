@@ -131,13 +131,14 @@ public class LevelSelectTests : GameTest
         Assert.Equal("Intro", Scene);
         Do("wait 1.2");
         Assert.Equal("Level_1", Scene);
+        Assert.Same(SoundManager.Instance.gameMusic, SoundManager.Instance.musicSource.clip);
     }
 
     [Fact]
     public void AnAdGivesThreeLivesUpToTenAndHidesTheOffer()
     {
         Global.lives = 8;
-        ToLevelSelect();
+        Assert.Contains("AdPanel shown", ToLevelSelect());
         Do("LevelSelectManager GetMoreLives", "wait 1.1");
         Assert.Equal(10, Global.lives);
         Assert.Equal("10/10", Get<Text>("LivesLabel").text);
@@ -152,7 +153,7 @@ public class LevelSelectTests : GameTest
         Assert.NotNull(Find("ShopCanvas"));
         Assert.Equal("LevelSelect", Scene);
         Assert.True(Shown("TownSelectCanvas"));
-        Do("LevelSelectManager GoBackToMenu", "wait 0.1");
+        Assert.Contains("LivesLabel: 10/10", Do("LevelSelectManager GoBackToMenu"));
         Assert.Equal("Menu", Scene);
         Assert.Null(Find("ShopCanvas"));
         Assert.Equal("10/10", Get<Text>("LivesLabel").text);

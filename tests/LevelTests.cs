@@ -23,10 +23,10 @@ public class LevelTests : GameTest
         Global.charSelected = 1;
         PassLevelsBefore(2);
         ToLevelSelect();
-        Do("Town1 OnMouseUpAsButton", "LevelButton2 Clicked", "LevelSelectManager Play", "wait 1.2");
+        Assert.Contains("GameDinamytePanel shown", Do("Town1 OnMouseUpAsButton", "LevelButton2 Clicked", "LevelSelectManager Play", "wait 1.2"));
         Assert.Equal("Level_2", Scene);
         Assert.Equal("Max(Clone)", Player.name);
-        Assert.Equal<Vector2>(Find("SpawnPoint").transform.position, Player.transform.position);
+        Assert.Equal(Find("SpawnPoint").transform.position.x, Player.transform.position.x);
         Assert.True(Find("GameDinamytePanel").activeSelf);
         Do("wait 2.7");
         Assert.True(P.movingIsNotAllowed);
@@ -40,7 +40,6 @@ public class LevelTests : GameTest
     public void ControlRunsJumpsTwiceLandsShootsAndStopsAtTheWall()
     {
         PlayLevel(1);
-        Vector3 spawn = Find("SpawnPoint").transform.position;
         Animator anim = Player.GetComponent<Animator>();
         SpriteRenderer sprite = Player.GetComponent<SpriteRenderer>();
         Do("axis Horizontal 1", "wait 0.5");
@@ -56,29 +55,23 @@ public class LevelTests : GameTest
         Do("press Fire1", "wait 0.02");
         Assert.True(Find("PlayerBullet").GetComponent<Rigidbody2D>().velocity.x < 0);
         for (int i = 0; i < 200 && anim.GetFloat("Speed") > 0; i++) Do("wait 0.02");
-        Assert.InRange(Player.transform.position.x, -5.5f, -4.8f);
-        // the wall's contact would stop the body; the cancelled input keeps it there
-        Player.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-        float x = Player.transform.position.x;
+        Do("wait 0.5");
+        float x = Player.transform.position.x, ground = Player.transform.position.y;
+        Assert.InRange(x, -5.01f, -4.99f);
         Do("wait 0.5");
         Assert.Equal(0, anim.GetFloat("Speed"));
         Assert.Equal(x, Player.transform.position.x);
 
-        Do("axis Horizontal 0");
-        Player.transform.position = spawn;
-        Do("press Jump", "wait 0.1");
-        Assert.True(P.isJumping && Player.transform.position.y > spawn.y);
+        Do("axis Horizontal 0", "press Jump", "wait 0.1");
+        Assert.True(P.isJumping && Player.transform.position.y > ground);
         Do("wait 0.3", "press Jump");
         Assert.True(P.usedSecondJump);
         Assert.Equal(1, Count("LandAndJumpParticles"));
-        Do("wait 1.5");
-        Assert.True(P.isFalling);
+        for (int i = 0; i < 200 && Count("LandAndJumpParticles") < 2; i++) Do("wait 0.02");
+        Assert.False(P.isFalling || P.usedSecondJump);
+        Do("wait 1");
         Assert.Equal(0, Count("LandAndJumpParticles"));
-        Player.transform.position = spawn;
-        Player.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-        Do("wait 0.02");
-        Assert.False(P.isFalling);
-        Assert.Equal(1, Count("LandAndJumpParticles"));
+        Assert.InRange(Player.transform.position.y, ground - 0.01f, ground + 0.01f);
     }
 
     [Fact]
@@ -122,6 +115,8 @@ public class LevelTests : GameTest
         Do("Box/0 OnCollisionEnter2D Player", "wait 0.1");
         Assert.Null(Find("Box"));
         Assert.True(Find("BoxCoin").transform.position.y > 4);
+        Do("wait 1.4");
+        Assert.True(Find("BoxCoin").transform.position.y < 4);
         Random.InitState(7);
         Do("press Fire1", "SpecialBox OnCollisionEnter2D PlayerMissile");
         Assert.Null(Find("SpecialBox"));
@@ -184,13 +179,18 @@ public class LevelTests : GameTest
         Do("Torch OnTriggerEnter2D Jugler");
         Assert.True(torch == null);
         Assert.NotNull(Find("Torch"));
-        AssertKilled("Torch OnTriggerEnter2D Player");
-        Restart();
-        PlayLevel(1);
-        AssertKilled("Hazard OnTriggerEnter2D Player");
-        Restart();
-        PlayLevel(1);
-        AssertKilled("PlaneBullet OnCollisionEnter2D Player");
+
+        for (int i = 0; i < 250 && fire.enabled; i++) Do("wait 0.02");
+        Assert.StartsWith("(FireParticles's collider is switched off)", Do("FireParticles OnTriggerEnter2D Player"));
+        for (int i = 0; i < 250 && !fire.enabled; i++) Do("wait 0.02");
+        AssertKilled("FireParticles OnTriggerEnter2D Player");
+        Assert.StartsWith("(Player's collider is switched off)", Do("Hazard OnTriggerEnter2D Player"));
+        foreach (string hit in new[] { "Torch OnTriggerEnter2D", "Hazard OnTriggerEnter2D", "PlaneBullet OnCollisionEnter2D", "SwingingHazard OnTriggerEnter2D", "MovingEnemy OnCollisionEnter2D" })
+        {
+            Restart();
+            PlayLevel(1);
+            AssertKilled(hit + " Player");
+        }
     }
 
     [Fact]
@@ -217,8 +217,10 @@ public class LevelTests : GameTest
         Assert.Equal(new[] { 50f, 55, 56, 60 }, x.Select(v => System.MathF.Round(v)));
 
         Do("press Fire1", "MovingEnemy OnCollisionEnter2D PlayerMissile", "MovingEnemyLeft OnCollisionEnter2D PlayerMissile");
-        Assert.Equal(2, Game.enemiesSlain);
         Assert.False(walker.GetComponent<BoxCollider2D>().enabled || walkerLeft.GetComponent<BoxCollider2D>().enabled);
+        Do("press Fire1");
+        Assert.StartsWith("(MovingEnemy's collider is switched off)", Do("MovingEnemy OnCollisionEnter2D PlayerMissile"));
+        Assert.Equal(2, Game.enemiesSlain);
         Do("wait 5.9");
         Assert.True(walker != null);
         Do("wait 0.2");
@@ -280,7 +282,7 @@ public class LevelTests : GameTest
         Assert.Equal("3 revives left", Get<Text>("ResAvailableLabel").text);
         Assert.True(Get<Button>("RessurectButton").interactable);
         Do("GameManager RessurectViaGamesButtonClicked");
-        Assert.Equal<Vector2>(Find("CheckPoint").transform.position, Player.transform.position);
+        Assert.Equal(Find("CheckPoint").transform.position.x, Player.transform.position.x);
         Assert.False(P.movingIsNotAllowed || Find("RessurectForAdPanel").activeSelf);
 
         AssertKilled("Hazard OnTriggerEnter2D Player");

@@ -43,6 +43,7 @@ public class MenuTests : GameTest
         Assert.Equal((-5f, -15f), (Mixer("MasterVol"), Mixer("MusicVol")));
         Restart();
         Assert.Equal((-5f, -15f), (Get<Slider>("MasterSlider").value, Get<Slider>("MusicSlider").value));
+        Assert.Equal((-5f, -15f), (Mixer("MasterVol"), Mixer("MusicVol")));
         PlayLevel(2);
         Assert.Equal(-5f, Get<Slider>("MasterSlider").value);
         Do("GameManager SetMasterVol 3", "GameManager SetMusicVol 4", "GameManager SetPlayerPrefs");
@@ -53,6 +54,7 @@ public class MenuTests : GameTest
     [Fact]
     public void SwitchingToRussianRewritesEveryLabelAndIsKept()
     {
+        Assert.StartsWith("(SelectLanguage takes a value)", Do("MenuManager SelectLanguage"));
         Do("MenuManager SelectLanguage Localization_ru.json", "MenuManager SwitchLanguage");
         Text[] labels = MenuManager.Instance.lablesToRefresh.Select(l => l.GetComponent<Text>()).ToArray();
         Assert.Equal(new[] { "Играть", "Магазин", "Об игре", "Настройки" }, labels.Select(t => t.text));

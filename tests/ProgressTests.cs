@@ -78,14 +78,14 @@ public class ProgressTests : GameTest
         Assert.False(Find("PausePanel").activeSelf);
         Assert.True(Player.transform.position.x > x);
 
-        Do("GameManager PauseWithFreeze", "GameManager ResetTimeScale", "GameManager RestartLvel", "wait 2.2");
+        Do("GameManager PauseWithFreeze", "GameManager RestartLvel", "wait 2.2");
         Assert.Equal("Level_1", Scene);
         Assert.NotSame(first, Game);
         Assert.Equal(0, Game.coinsThisLevel);
         Assert.Equal("0", Get<Text>("CoinsLabel").text);
         Do("wait 3", "GameManager TestGW", "wait 6.5", "GameManager LoadNextLevel", "wait 2.2");
         Assert.Equal("Level_2", Scene);
-        Do("wait 3", "GameManager PauseWithFreeze", "GameManager ResetTimeScale", "GameManager GoToLevelSelect", "wait 2.2");
+        Do("wait 3", "GameManager PauseWithFreeze", "GameManager GoToLevelSelect", "wait 2.2");
         Assert.Equal("LevelSelect", Scene);
         Assert.Same(SoundManager.Instance.menuMusic, SoundManager.Instance.musicSource.clip);
     }
@@ -162,6 +162,28 @@ public class ProgressTests : GameTest
         Assert.Equal(new[] { true, true, true }, new[] { 1, 2, 3 }.Select(i => Find("WonStar" + i).activeSelf));
         Assert.Equal("True 30000 3, True 30000 3", Record(1));
         Assert.Equal(3, Global.firstTownStars);
+    }
+
+    [Fact]
+    public void AWinWithNothingCollectedStillPassesTheLevelAndNextGoesOn()
+    {
+        PlayLevel(1);
+        Touch("WinGoal");
+        Do("wait 6.6");
+        Assert.Equal("True 0 0, True 0 0", Record(1));
+        Do("GameManager LoadNextLevel", "wait 2.2");
+        Assert.Equal("Level_2", Scene);
+    }
+
+    [Fact]
+    public void PassingATownsLastLevelOpensLevelSelectAtTheNextTownFromThenOn()
+    {
+        PlayLevel(10);
+        Do("GameManager TestGW", "wait 2", "GameManager GoToLevelSelect", "wait 2.2");
+        Assert.Equal(2, LevelSelectManager.Instance.currentTown);
+        Restart();
+        ToLevelSelect();
+        Assert.Equal(2, LevelSelectManager.Instance.currentTown);
     }
 
     [Fact]

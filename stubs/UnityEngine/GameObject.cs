@@ -122,7 +122,7 @@ namespace UnityEngine
         /// <summary>
         /// Calls the method of that name, private ones too, on each script of this object.
         /// </summary>
-        public void SendMessage(string methodName, object value = null)
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool received = false;
             foreach (Component c in components.ToArray())
@@ -132,7 +132,9 @@ namespace UnityEngine
                 received = true;
                 Engine.Invoke(c, m, m.GetParameters().Length == 0 ? null : new[] { value });
             }
-            if (!received) throw new MissingMethodException(name + " has no receiver for " + methodName);
+            if (!received && options == SendMessageOptions.RequireReceiver) throw new MissingMethodException(name + " has no receiver for " + methodName);
         }
     }
+
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }

@@ -1,6 +1,7 @@
-// Stand-ins for Unity's 2-D physics, kept plain: bodies move by their velocity (forces added at the
-// step), colliders are boxes from position and size, raycasts test those boxes, and a hinge's motor
-// turns it within its limits. No gravity and no contact solving: contacts come from the host.
+// Stand-ins for Unity's 2-D physics, kept plain: bodies move by their velocity (forces and gravity
+// added at the step), a dynamic body stops at solid colliders, colliders are boxes from position and
+// size, raycasts test those boxes, and a hinge's motor turns it within its limits. No other contact
+// solving: contacts come from the host.
 namespace UnityEngine
 {
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
@@ -28,11 +29,41 @@ namespace UnityEngine
         {
             velocity += force / mass * dt;
             force = Vector2.zero;
+            if (bodyType == RigidbodyType2D.Dynamic) velocity += Physics2D.gravity * gravityScale * dt;
             if (moveTo.HasValue) position = moveTo.Value;
-            else if (bodyType != RigidbodyType2D.Static) position += velocity * dt;
+            else if (bodyType != RigidbodyType2D.Static)
+            {
+                Collider2D own = GetComponent<Collider2D>();
+                bool solid = bodyType == RigidbodyType2D.Dynamic && own != null && own.enabled && !own.isTrigger;
+                if (!Move(new Vector2(velocity.x * dt, 0), solid ? own : null)) velocity.x = 0;
+                if (!Move(new Vector2(0, velocity.y * dt), solid ? own : null)) velocity.y = 0;
+            }
             if (turnTo.HasValue) rotation = turnTo.Value;
             moveTo = null;
             turnTo = null;
+        }
+
+        /// <summary>
+        /// Dropped where the collider would come to overlap another active object's enabled solid
+        /// collider that it did not overlap before.
+        /// </summary>
+        bool Move(Vector2 step, Collider2D own)
+        {
+            Vector2 from = position;
+            position = from + step;
+            if (own == null) return true;
+            foreach (Collider2D c in Engine.Live<Collider2D>())
+                if (c.enabled && !c.isTrigger && c.gameObject != gameObject && Overlap(own.bounds, c.bounds) && !Overlap(own.BoundsAt(from), c.bounds))
+                {
+                    position = from;
+                    return false;
+                }
+            return true;
+        }
+
+        static bool Overlap(Bounds a, Bounds b)
+        {
+            return a.min.x < b.max.x && a.max.x > b.min.x && a.min.y < b.max.y && a.max.y > b.min.y;
         }
     }
 
@@ -42,7 +73,9 @@ namespace UnityEngine
         public Vector2 offset;
         public Vector2 size = Vector2.one;
 
-        public Bounds bounds { get { return new Bounds((Vector2)transform.position + offset, size); } }
+        public Bounds bounds { get { return BoundsAt(transform.position); } }
+
+        internal Bounds BoundsAt(Vector2 position) { return new Bounds(position + offset, size); }
     }
 
     public class BoxCollider2D : Collider2D { }
@@ -74,6 +107,8 @@ namespace UnityEngine
 
     public static class Physics2D
     {
+        public static Vector2 gravity = new Vector2(0, -9.81f);
+
         /// <summary>
         /// The first enabled collider of an active object on those layers that the segment touches,
         /// one it starts inside included.
