@@ -87,12 +87,7 @@ public static class Host
         int before = Engine.Objects.Count;
         Scenes.Build(scene, mode);
         loadedNow = true;
-        foreach (GameObject go in Engine.Objects.Skip(before))
-        {
-            seen.shown[go] = go.activeSelf;
-            Button button = go.GetComponent<Button>();
-            if (button != null) seen.enabled[button] = button.interactable;
-        }
+        foreach (GameObject go in Engine.Objects.Skip(before)) Record(seen, go);
         if (mode != LoadSceneMode.Additive) return;
         addedScenes.Add((scene.name, Engine.Objects[before]));
         log.AppendLine(scene.name + " opened");
@@ -123,7 +118,7 @@ public static class Host
         switch (words[0])
         {
             case "wait":
-                Frames((int)Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) * 50));
+                Frames(Engine.FramesIn(float.Parse(words[1], CultureInfo.InvariantCulture)));
                 break;
             case "axis":
                 CrossPlatformInputManager.SetAxis(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
@@ -198,13 +193,21 @@ public static class Host
         var view = new View { scene = SceneManager.GetActiveScene().name };
         foreach (GameObject go in Engine.Objects)
         {
-            view.shown[go] = go.activeSelf;
-            Button button = go.GetComponent<Button>();
-            if (button != null) view.enabled[button] = button.interactable;
+            Record(view, go);
             Text label = go.GetComponent<Text>();
             if (label != null && go.activeInHierarchy) view.labels[label] = label.text;
         }
         return view;
+    }
+
+    /// <summary>
+    /// Whether the object is shown, and its button enabled.
+    /// </summary>
+    static void Record(View view, GameObject go)
+    {
+        view.shown[go] = go.activeSelf;
+        Button button = go.GetComponent<Button>();
+        if (button != null) view.enabled[button] = button.interactable;
     }
 
     /// <summary>

@@ -482,17 +482,11 @@ public static class Scenes
         Body(plane);
         plane.AddComponent<EnemyPlane>().planeBulletPrefab = bomb;
 
-        GameObject walker = Solid("MovingEnemy", 50, 1.5f, true);
-        walker.AddComponent<SpriteRenderer>();
-        walker.AddComponent<Hazard>();
-        MovingEnemy me = walker.AddComponent<MovingEnemy>();
+        MovingEnemy me = Walker(Make("MovingEnemy", null, 50, 1.5f)).AddComponent<MovingEnemy>();
         me.targetPosition = new Vector2(55, 1.5f);
         me.speed = 2;
         me.power = 300;
-        GameObject walkerLeft = Solid("MovingEnemyLeft", 60, 1.5f, true);
-        walkerLeft.AddComponent<SpriteRenderer>();
-        walkerLeft.AddComponent<Hazard>();
-        MovingEnemyLeft mel = walkerLeft.AddComponent<MovingEnemyLeft>();
+        MovingEnemyLeft mel = Walker(Make("MovingEnemyLeft", null, 60, 1.5f)).AddComponent<MovingEnemyLeft>();
         mel.targetPosition = new Vector2(56, 1.5f);
         mel.speed = 2;
         mel.power = 300;
@@ -537,11 +531,10 @@ public static class Scenes
         return go;
     }
 
-    static GameObject Solid(string name, float x, float y, bool kinematic = false)
+    static GameObject Solid(string name, float x, float y)
     {
         GameObject go = Make(name, null, x, y);
         Collider<BoxCollider2D>(go);
-        if (kinematic) Body(go);
         return go;
     }
 

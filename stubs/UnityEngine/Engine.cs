@@ -79,7 +79,7 @@ namespace UnityEngine
             CrossPlatformInputManager.Clear();
         }
 
-        public static void Run(float seconds) { Step((int)Math.Round(seconds / FrameSeconds)); }
+        public static int FramesIn(float seconds) { return (int)Math.Round(seconds / FrameSeconds); }
 
         public static void Step(int frames = 1)
         {

@@ -2,6 +2,8 @@
 // added at the step), a dynamic body stops at solid colliders, colliders are boxes from position and
 // size, raycasts test those boxes, and a hinge's motor turns it within its limits. No other contact
 // solving: contacts come from the host.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
@@ -35,8 +37,9 @@ namespace UnityEngine
             {
                 Collider2D own = GetComponent<Collider2D>();
                 bool solid = bodyType == RigidbodyType2D.Dynamic && own != null && own.enabled && !own.isTrigger;
-                if (!Move(new Vector2(velocity.x * dt, 0), solid ? own : null)) velocity.x = 0;
-                if (!Move(new Vector2(0, velocity.y * dt), solid ? own : null)) velocity.y = 0;
+                List<Collider2D> others = solid ? Engine.Live<Collider2D>() : new List<Collider2D>();
+                if (!Move(new Vector2(velocity.x * dt, 0), own, others)) velocity.x = 0;
+                if (!Move(new Vector2(0, velocity.y * dt), own, others)) velocity.y = 0;
             }
             if (turnTo.HasValue) rotation = turnTo.Value;
             moveTo = null;
@@ -44,15 +47,14 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Dropped where the collider would come to overlap another active object's enabled solid
-        /// collider that it did not overlap before.
+        /// Dropped where the collider would come to overlap one of the others (active objects'
+        /// colliders) that is enabled and solid and that it did not overlap before.
         /// </summary>
-        bool Move(Vector2 step, Collider2D own)
+        bool Move(Vector2 step, Collider2D own, List<Collider2D> others)
         {
             Vector2 from = position;
             position = from + step;
-            if (own == null) return true;
-            foreach (Collider2D c in Engine.Live<Collider2D>())
+            foreach (Collider2D c in others)
                 if (c.enabled && !c.isTrigger && c.gameObject != gameObject && Overlap(own.bounds, c.bounds) && !Overlap(own.BoundsAt(from), c.bounds))
                 {
                     position = from;
