@@ -240,9 +240,13 @@ public class LevelTests : GameTest
         PlayLevel(1);
         string[] names = { "UpMovingPlatform", "DownMovingPlatform", "LeftMovingPlatform", "RightMovingPlatform" };
         float[] lo = { 99, 99, 99, 99 }, hi = new float[4];
+        Player.transform.position = Find("UpMovingPlatform").transform.position + new Vector3(0, 2);
+        float top = 0;
         for (int f = 0; f < 210; f++)
         {
             Do("wait 0.02");
+            if (f > 10) Assert.InRange(Get<Collider2D>("UpMovingPlatform").bounds.max.y - Player.GetComponent<Collider2D>().bounds.min.y, -0.01f, 0.01f);
+            top = System.Math.Max(top, Player.transform.position.y);
             for (int i = 0; i < 4; i++)
             {
                 Vector3 p = Find(names[i]).transform.position;
@@ -251,6 +255,14 @@ public class LevelTests : GameTest
             }
         }
         Assert.Equal(new[] { 3f, 3, 78, 86, 6, 6, 82, 90 }, lo.Concat(hi).Select(v => System.MathF.Round(v)));
+        Assert.True(top > 7.5f);
+        Player.transform.position = new Vector2(Find("RightMovingPlatform").transform.position.x, 6);
+        Do("wait 0.5");
+        float from = Player.transform.position.x - Find("RightMovingPlatform").transform.position.x;
+        Do("wait 1");
+        Assert.Equal(from, Player.transform.position.x - Find("RightMovingPlatform").transform.position.x, 3);
+        Do("press Jump", "wait 0.3");
+        Assert.True(Player.transform.position.y > 7);
 
         Rigidbody2D thin = Get<Rigidbody2D>("ThinPlatform");
         Do("ThinPlatform OnCollisionEnter2D Player");

@@ -1,7 +1,8 @@
 // Stand-ins for Unity's 2-D physics, kept plain: bodies move by their velocity (forces and gravity
-// added at the step), a dynamic body stops at solid colliders, colliders are boxes from position and
-// size, raycasts test those boxes, and a hinge's motor turns it within its limits. No other contact
-// solving: contacts come from the host.
+// added at the step), a dynamic body stops at solid colliders, a body moved by MovePosition carries the
+// dynamic bodies that stand on it, colliders are boxes from position and size, raycasts test those
+// boxes, and a hinge's motor turns it within its limits. No other contact solving: contacts come from
+// the host.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -32,7 +33,7 @@ namespace UnityEngine
             velocity += force / mass * dt;
             force = Vector2.zero;
             if (bodyType == RigidbodyType2D.Dynamic) velocity += Physics2D.gravity * gravityScale * dt;
-            if (moveTo.HasValue) position = moveTo.Value;
+            if (moveTo.HasValue) Carry(moveTo.Value - position);
             else if (bodyType != RigidbodyType2D.Static)
             {
                 Collider2D own = GetComponent<Collider2D>();
@@ -61,6 +62,26 @@ namespace UnityEngine
                     return false;
                 }
             return true;
+        }
+
+        /// <summary>
+        /// Moves the body, and by the same step each dynamic body whose enabled solid collider stands
+        /// on its enabled solid collider: its bottom on this top (or up to the rise below it), within
+        /// 0.05, and overlapping it along x.
+        /// </summary>
+        void Carry(Vector2 step)
+        {
+            Collider2D own = GetComponent<Collider2D>();
+            if (own != null && own.enabled && !own.isTrigger)
+                foreach (Rigidbody2D rider in Engine.Live<Rigidbody2D>())
+                {
+                    Collider2D c = rider.GetComponent<Collider2D>();
+                    if (rider == this || rider.bodyType != RigidbodyType2D.Dynamic || c == null || !c.enabled || c.isTrigger) continue;
+                    float gap = c.bounds.min.y - own.bounds.max.y;
+                    if (gap > -0.05f && gap < System.Math.Max(step.y, 0) + 0.05f && c.bounds.min.x < own.bounds.max.x && c.bounds.max.x > own.bounds.min.x)
+                        rider.position += step;
+                }
+            position += step;
         }
 
         static bool Overlap(Bounds a, Bounds b)
