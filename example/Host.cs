@@ -212,7 +212,8 @@ public static class Host
 
     /// <summary>
     /// The scene, scenes opened or closed over it, panels shown or hidden, buttons enabled or
-    /// disabled (a new scene's against how it was made), and each shown label's new text.
+    /// disabled (a new scene's against how it was made, a new shown one when disabled), and each
+    /// shown label's new text.
     /// </summary>
     static string Changes()
     {
@@ -227,12 +228,15 @@ public static class Host
             addedScenes.Remove((name, marker));
         }
         foreach (KeyValuePair<GameObject, bool> go in now.shown)
+        {
             if (seen.shown.TryGetValue(go.Key, out bool was) && was != go.Value) text.AppendLine(go.Key.name + (go.Value ? " shown" : " hidden"));
-        foreach (KeyValuePair<Button, bool> button in now.enabled)
-            if (seen.enabled.TryGetValue(button.Key, out bool was) && was != button.Value) text.AppendLine(button.Key.name + (button.Value ? " enabled" : " disabled"));
-        foreach (KeyValuePair<Text, string> label in now.labels)
-            if (seen.labels.TryGetValue(label.Key, out string old) ? old != label.Value : !string.IsNullOrEmpty(label.Value))
-                text.AppendLine(label.Key.name + ": " + label.Value);
+            Button button = go.Key.GetComponent<Button>();
+            if (button != null && (seen.enabled.TryGetValue(button, out was) ? was != button.interactable : !button.interactable && go.Key.activeInHierarchy))
+                text.AppendLine(go.Key.name + (button.interactable ? " enabled" : " disabled"));
+            Text label = go.Key.GetComponent<Text>();
+            if (label != null && now.labels.TryGetValue(label, out string shown) && (seen.labels.TryGetValue(label, out string old) ? old != shown : !string.IsNullOrEmpty(shown)))
+                text.AppendLine(go.Key.name + ": " + shown);
+        }
         seen = now;
         return text.ToString();
     }

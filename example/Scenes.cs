@@ -13,6 +13,7 @@ using UnityEngine.UI;
 public static class Scenes
 {
     public const int GroundLayer = 8;
+    const int IgnoreRaycastLayer = 2;
     public static readonly (string name, int coins, int gems)[] Characters = { ("Bob", 0, 0), ("Max", 25, 2), ("Zed", 60, 5) };
 
     public static void Build(Scene scene, LoadSceneMode mode)
@@ -74,6 +75,7 @@ public static class Scenes
         T c = go.AddComponent<T>();
         c.size = new Vector2(w, h);
         c.isTrigger = trigger;
+        if (trigger) go.layer = IgnoreRaycastLayer;
         return c;
     }
 

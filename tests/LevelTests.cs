@@ -72,6 +72,15 @@ public class LevelTests : GameTest
         Do("wait 1");
         Assert.Equal(0, Count("LandAndJumpParticles"));
         Assert.InRange(Player.transform.position.y, ground - 0.01f, ground + 0.01f);
+
+        // a third press, as the feet pass the Coin on the way down, waits for the ground
+        Player.transform.position = Find("Coin").transform.position;
+        Do("wait 0.5", "press Jump", "wait 0.4", "press Jump", "wait 0.3");
+        for (int i = 0; i < 200 && Player.transform.position.y > 4.2f; i++) Do("wait 0.02");
+        float low = Player.transform.position.y;
+        Do("press Jump");
+        for (int i = 0; i < 200 && Player.transform.position.y <= low; i++, Do("wait 0.02")) low = Player.transform.position.y;
+        Assert.InRange(low, ground - 0.01f, ground + 0.5f);
     }
 
     [Fact]

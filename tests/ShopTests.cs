@@ -4,10 +4,10 @@ using Xunit;
 
 public class ShopTests : GameTest
 {
-    static void OpenShop(int coins, int gems)
+    static string OpenShop(int coins, int gems)
     {
         (Global.coins, Global.gems) = (coins, gems);
-        Do("MenuManager OpenShop");
+        return Do("MenuManager OpenShop");
     }
 
     static string Text(string name) { return Get<Text>(name).text; }
@@ -17,7 +17,9 @@ public class ShopTests : GameTest
     [Fact]
     public void ShopListsATilePerCharacterWithItsStateAndTheOwnedOnes()
     {
-        OpenShop(30, 0);
+        string printed = OpenShop(30, 3);
+        Assert.Contains("GemsLabel: 0\nBuyLabel: BUY\nNameLabel: Max", printed);
+        Assert.Contains("CharShopObject(Clone) disabled\nBuyLabel: BUY\nNameLabel: Zed", printed);
         Assert.Equal(("Bob", "OWNED", false), (Text("ShopContent/0/NameLabel"), Text("ShopContent/0/BuyLabel"), Enabled("ShopContent/0")));
         Assert.Equal(("Max", "25", "2"), (Text("ShopContent/1/NameLabel"), Text("ShopContent/1/CoinsLabel"), Text("ShopContent/1/GemsLabel")));
         Assert.Equal(("BUY", true, Color.green), (Text("ShopContent/1/BuyLabel"), Enabled("ShopContent/1"), Get<Image>("ShopContent/1").color));
@@ -35,7 +37,7 @@ public class ShopTests : GameTest
         Do("ShopContent/2 BuyItemClicked");
         Assert.Equal("Zed", Text("CharName"));
         Assert.False(Enabled("CoinsBuyButton"));
-        Do("ShopCanvas BuyForGemsClicked");
+        Assert.Contains("CharShopObject(Clone) disabled\nBuyLabel: OWNED\nNameLabel: Zed", Do("ShopCanvas BuyForGemsClicked"));
         Assert.False(Find("BuyItemPanel").activeSelf);
         Do("ShopContent/1 BuyItemClicked");
         Assert.False(Enabled("GemsBuyButton"));
