@@ -181,6 +181,7 @@ public class LevelSelectManager : MonoBehaviour
             }
         }
 
+        livesLabel.text = GlobalManager.Instance.lives.ToString() + "/10";
         if (currentState == State.townSelect)
         {
             if (GlobalManager.Instance.lives < 10)
@@ -399,6 +400,7 @@ public class LevelSelectManager : MonoBehaviour
     /// </summary>
     void MoveCameraToCurrentTown()
     {
+        comingSoonPanel.SetActive(currentTown == 3);
         switch (currentTown)
         {
             case 1:
@@ -415,7 +417,6 @@ public class LevelSelectManager : MonoBehaviour
                 townSelectObject.transform.position = thirdTownPostion;
                 targetPoint = thirdTownPostion;
                 townsList[currentTown - 1].transform.localScale = new Vector2(1.7f, 1.7f);
-                comingSoonPanel.SetActive(true);
                 break;
         }
     }
@@ -712,7 +713,7 @@ public class LevelSelectManager : MonoBehaviour
 
     void OpenComingSoon()
     {
-        comingSoonPanel.SetActive(true);
+        comingSoonPanel.SetActive(currentTown == 3);
     }
 
     public void Play()

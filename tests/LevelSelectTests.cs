@@ -62,8 +62,11 @@ public class LevelSelectTests : GameTest
         Assert.False(Shown("ComingSoonPanel"));
         Do("wait 0.2");
         Assert.True(Shown("ComingSoonPanel"));
-        Do("swipe 200");
+        Do("swipe 200", "swipe -200", "swipe 200", "wait 1.1");
         Assert.Equal(2, LevelSelectManager.Instance.currentTown);
+        Assert.False(Shown("ComingSoonPanel"));
+        Do("swipe -200", "wait 1.1", "Town3 OnMouseUpAsButton", "LevelSelectManager PreviousTown", "LevelSelectManager PreviousTown", "LevelSelectManager GoBackToTownList");
+        Assert.Equal(1, LevelSelectManager.Instance.currentTown);
         Assert.False(Shown("ComingSoonPanel"));
     }
 

@@ -85,13 +85,14 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void SpentLivesComeBackOneEveryTenMinutesWithTheWaitShown()
+    public void SpentLivesComeBackOneEveryTenMinutesWithTheWaitShownInTheMenuAndLevelSelect()
     {
         Global.useLife();
         Global.useLife();
         Do("wait 0.1");
         Assert.Equal("8/10", Get<Text>("LivesLabel").text);
         Assert.StartsWith("00:09:", Get<Text>("TimeRemainingLabel").text);
+        ToLevelSelect();
         Global.lockTime -= Minutes10;
         Do("wait 0.1");
         Assert.Equal("9/10", Get<Text>("LivesLabel").text);
