@@ -286,6 +286,7 @@ public class ForestBoss : MonoBehaviour
     void BossKilled()
     {
         currentPhase = Phase.dead;
+        Camera.main.GetComponent<Animator>().SetBool("camIsShaking", false);
         GameManager.Instance.GameWon();
     }
 

@@ -357,7 +357,7 @@ public class GlobalManager : MonoBehaviour
 
     public void Read()
     {
-        BinaryReader br = new BinaryReader(new FileStream(saveFile, FileMode.Open));
+        using BinaryReader br = new BinaryReader(new FileStream(saveFile, FileMode.Open));
 
         // Field order must match Save exactly; the binary format has no field names.
         int version = br.ReadInt32();

@@ -5,8 +5,13 @@ using UnityEngine;
 /// </summary>
 public class LiveBox : MonoBehaviour
 {
+    bool popped;
+
     public void PopBox()
     {
+        // A missile can touch this box and its pop collider in the same step; it pops once.
+        if (popped) return;
+        popped = true;
         GameManager.Instance.BoxPopped();
         GameManager.Instance.LifePickedUp();
         Destroy(gameObject);

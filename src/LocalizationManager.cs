@@ -69,7 +69,7 @@ public class LocalizationManager : MonoBehaviour
         // fetched with WWW and copied to persistent storage.
         if(Application.platform == RuntimePlatform.Android)
         {
-            WWW reader = new WWW(filePath);
+            using WWW reader = new WWW(filePath);
             // This loop blocks the main thread until the whole file is read.
             while(!reader.isDone)
             {

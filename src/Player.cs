@@ -81,8 +81,7 @@ public class Player : MonoBehaviour
 
             input.x = CrossPlatformInputManager.GetAxis("Horizontal");
 
-            // Pressing into a wall cancels horizontal input; pressing away from it returns early
-            // and skips the rest of this frame.
+            // Pressing into a wall cancels horizontal input; pressing away from it keeps it.
             if (input.x != 0f && IsWallToLeftOrRight())
             {
                 if (GetWallDirection() == -1) // Going left but wall is left
@@ -91,7 +90,6 @@ public class Player : MonoBehaviour
                     {
                         input.x = 0;
                     }
-                    else return;
                 }
                 else if (GetWallDirection() == 1) // Going right but wall is right
                 {
@@ -99,7 +97,6 @@ public class Player : MonoBehaviour
                     {
                         input.x = 0;
                     }
-                    else return;
                 }
             }
 

@@ -36,10 +36,12 @@ public class SoundManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// An unknown clip name still calls Play on the current clip, with no volume reset and no fade.
+    /// An unknown clip name still ends a fade-out and calls Play on the current clip, with no volume
+    /// reset and no fade-in.
     /// </summary>
     public void SwitchClip(string clip) {
 
+        StopCoroutine("FadeOut");
         switch(clip) {
             case "menu":
                 musicSource.clip = menuMusic;
@@ -61,6 +63,7 @@ public class SoundManager : MonoBehaviour {
     /// Only fades the volume. The source keeps playing silently.
     /// </summary>
     public void StopMusic() {
+        StopCoroutine("FadeIn");
         StartCoroutine("FadeOut");
     }
 

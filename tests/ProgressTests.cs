@@ -228,7 +228,9 @@ public class ProgressTests : GameTest
         Do("wait 1", "GameManager RestartLvel");
         Assert.Same(SoundManager.Instance.gameMusic, music.clip);
         Assert.InRange(music.volume, 0, 0.02f);
-        Do("wait 5.2", "GameManager TestGW");
+        Do("wait 5.2");
+        Assert.InRange(music.volume, 0.4f, 0.6f);
+        Do("GameManager TestGW");
         Assert.Same(Game.winClip, Game.audioSource.clip);
     }
 

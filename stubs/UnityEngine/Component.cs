@@ -81,14 +81,17 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName)
         {
             var routine = (IEnumerator)Engine.Invoke(this, Engine.FindMethod(GetType(), methodName), null);
-            return Engine.StartRoutine(this, routine);
+            return Engine.StartRoutine(this, routine, methodName);
         }
+
+        public void StopCoroutine(string methodName) { Engine.routines.RemoveAll(r => r.owner == this && r.method == methodName); }
     }
 
     public class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
+        internal string method;
         internal int frame;
         internal long at;
     }

@@ -24,7 +24,7 @@ namespace UnityEngine
         const float FrameSeconds = 0.02f;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
-        static readonly List<Coroutine> routines = new List<Coroutine>();
+        internal static readonly List<Coroutine> routines = new List<Coroutine>();
         static readonly List<MonoBehaviour> toStart = new List<MonoBehaviour>();
         static readonly List<(Object obj, long due)> destroys = new List<(Object, long)>();
         static readonly List<Component> pending = new List<Component>();
@@ -188,9 +188,9 @@ namespace UnityEngine
             invokes.Add(new Invocation { target = target, method = method, due = now + Ticks(seconds) });
         }
 
-        internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine)
+        internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine, string method)
         {
-            var r = new Coroutine { owner = owner, routine = routine };
+            var r = new Coroutine { owner = owner, routine = routine, method = method };
             routines.Add(r);
             Advance(r);
             return r;

@@ -108,11 +108,13 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Reads the file at once.
+    /// Reads the file at once, so Dispose has nothing to release.
     /// </summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         public WWW(string url) { bytes = File.ReadAllBytes(url); }
+
+        public void Dispose() { }
 
         public byte[] bytes { get; }
 
@@ -179,7 +181,9 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1;
+        float level = 1;
+
+        public float volume { get { return level; } set { level = Math.Clamp(value, 0f, 1f); } }
 
         public void Play() { }
     }
