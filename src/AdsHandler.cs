@@ -8,7 +8,7 @@ using GoogleMobileAds.Api;
 /// </summary>
 public class AdsHandler : MonoBehaviour {
 
-    public static AdsHandler Instnance;
+    public static AdsHandler Instance;
 
     public string bannerUnitId;
     public string interstitialUnitId;
@@ -22,15 +22,15 @@ public class AdsHandler : MonoBehaviour {
     RewardBasedVideoAd rewardBasedVideo;
 
     void Awake() {
-        if (Instnance == null) {
-            Instnance = this;
+        if (Instance == null) {
+            Instance = this;
             DontDestroyOnLoad(gameObject);
 
             rewardBasedVideo = RewardBasedVideoAd.Instance;
             rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
             rewardBasedVideo.OnAdClosed += HandleRewardBasedVideoClosed;
         }
-        else if (Instnance != this) {
+        else if (Instance != this) {
             Destroy(gameObject);
         }
     }

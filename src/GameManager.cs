@@ -132,7 +132,7 @@ public class GameManager : MonoBehaviour {
             Destroy(gameObject);
         }
         
-        AdsHandler.Instnance.CloseBanner();
+        AdsHandler.Instance.CloseBanner();
 
         // set sliders
         masterSlider.value = SoundManager.Instance.masterLvl;
@@ -160,8 +160,8 @@ public class GameManager : MonoBehaviour {
         PauseGame();
         Invoke("UnPauseGame", 3);
         
-        AdsHandler.Instnance.RequestInterstitial();
-        AdsHandler.Instnance.RequestRewardBasedVideo();
+        AdsHandler.Instance.RequestInterstitial();
+        AdsHandler.Instance.RequestRewardBasedVideo();
     }
     
     
@@ -282,34 +282,34 @@ public class GameManager : MonoBehaviour {
     }
     
     public void GetMoreRes() {
-        AdsHandler.Instnance.ShowRewardBasedVideo();
+        AdsHandler.Instance.ShowRewardBasedVideo();
         StartCoroutine("checkForAdCompletion");
     }
     
     IEnumerator checkForAdCompletion() {
         // Waits one frame at a time until the ads handler reports the video finished. The reward
         // is then checked one second later.
-        while (!AdsHandler.Instnance.adFinished) {
+        while (!AdsHandler.Instance.adFinished) {
             yield return null;
         }
         Invoke("GiveResReward", 1);
     }
     
     void GiveResReward() {
-        if (AdsHandler.Instnance.rewardEarned) {
+        if (AdsHandler.Instance.rewardEarned) {
             // A rewarded ad sets revives to 3 rather than adding 3 to the count.
             ressurectionsAvailable = 3;
             getMoreResPanel.SetActive(false);
             ressurectButton.interactable = true;
             // The flag is cleared so a later ad cannot count this reward twice. In both branches a
             // new video is requested because the shown one is used up.
-            AdsHandler.Instnance.rewardEarned = false;
+            AdsHandler.Instance.rewardEarned = false;
             resAvailableLabel.GetComponent<LocalizedText>().key = ressurectionsAvailable.ToString() + "_label";
             resAvailableLabel.GetComponent<LocalizedText>().SetText();
-            AdsHandler.Instnance.RequestRewardBasedVideo();
+            AdsHandler.Instance.RequestRewardBasedVideo();
             
         } else {
-            AdsHandler.Instnance.RequestRewardBasedVideo();
+            AdsHandler.Instance.RequestRewardBasedVideo();
         }
     }
     
@@ -429,7 +429,7 @@ public class GameManager : MonoBehaviour {
         if(GlobalManager.Instance.currentLevelNumber != 30) {
             nextLevelButton.interactable = true;
         }
-        AdsHandler.Instnance.ShowInterstitial();
+        AdsHandler.Instance.ShowInterstitial();
     }
     
     void StartBlowCoroutine() {
@@ -447,28 +447,28 @@ public class GameManager : MonoBehaviour {
     }
     
     public void DoubleCoins() {
-        AdsHandler.Instnance.ShowRewardBasedVideo();
+        AdsHandler.Instance.ShowRewardBasedVideo();
         StartCoroutine("checkForAdCompletionCoins");
     }
     
     IEnumerator checkForAdCompletionCoins() {
-        while (!AdsHandler.Instnance.adFinished) {
+        while (!AdsHandler.Instance.adFinished) {
             yield return null;
         }
         Invoke("GetCoinsReward", 1);
     }
     
     void GetCoinsReward() {
-        if (AdsHandler.Instnance.rewardEarned) {
+        if (AdsHandler.Instance.rewardEarned) {
             GlobalManager.Instance.coins += coinsThisLevel;
             coinsThisLevel = coinsThisLevel * 2;
             coinsGWLabel.text = coinsThisLevel.ToString();
             doubleCoinsPanel.SetActive(false);
-            AdsHandler.Instnance.rewardEarned = false;
-            AdsHandler.Instnance.RequestRewardBasedVideo();
+            AdsHandler.Instance.rewardEarned = false;
+            AdsHandler.Instance.RequestRewardBasedVideo();
             GlobalManager.Instance.Save();
         } else {
-            AdsHandler.Instnance.RequestRewardBasedVideo();
+            AdsHandler.Instance.RequestRewardBasedVideo();
         }
     }
     
@@ -537,26 +537,26 @@ public class GameManager : MonoBehaviour {
             GOLivesLabel.color = Color.red;
         }
         
-        AdsHandler.Instnance.RequestBanner();
+        AdsHandler.Instance.RequestBanner();
         PlaySound("goBoom");
         gameOverPanel.GetComponent<Animator>().SetBool("GameIsOver", true);
         Invoke("BreakScreen", 1.0f);
     }
     
     public void GOGetMoreRes() {
-        AdsHandler.Instnance.ShowRewardBasedVideo();
+        AdsHandler.Instance.ShowRewardBasedVideo();
         StartCoroutine("checkForAdCompletionGO");
     }
     
     IEnumerator checkForAdCompletionGO() {
-        while (!AdsHandler.Instnance.adFinished) {
+        while (!AdsHandler.Instance.adFinished) {
             yield return null;
         }
         Invoke("GiveLivesReward", 1);
     }
     
     void GiveLivesReward() {
-        if (AdsHandler.Instnance.rewardEarned) {
+        if (AdsHandler.Instance.rewardEarned) {
             // Adds 3 lives, then LivesCapCheck is called to clamp the total.
             GlobalManager.Instance.lives += 3;
             GlobalManager.Instance.LivesCapCheck();
@@ -564,10 +564,10 @@ public class GameManager : MonoBehaviour {
             GOLivesLabel.color = Color.white;
             GOGetMoreResPanel.SetActive(false);
             GORestartButton.interactable = true;
-            AdsHandler.Instnance.rewardEarned = false;
+            AdsHandler.Instance.rewardEarned = false;
             
         } else {
-            AdsHandler.Instnance.RequestRewardBasedVideo();
+            AdsHandler.Instance.RequestRewardBasedVideo();
         }
     }
     
@@ -655,7 +655,7 @@ public class GameManager : MonoBehaviour {
         // A time scale of 0 stops FixedUpdate and scaled timers until UnPauseWithFreeze or
         // ResetTimeScale sets it back to 1.
         Time.timeScale = 0;
-        AdsHandler.Instnance.RequestBanner();
+        AdsHandler.Instance.RequestBanner();
     }
     
     public void UnPauseWithFreeze() {
@@ -664,7 +664,7 @@ public class GameManager : MonoBehaviour {
         // gameIsPaused is not set back to false here, unlike in UnPauseGame.
         player.GetComponent<Player>().movingIsNotAllowed = false;
         Time.timeScale = 1;
-        AdsHandler.Instnance.CloseBanner();
+        AdsHandler.Instance.CloseBanner();
     }
     
     public void ResetTimeScale() {
@@ -672,13 +672,13 @@ public class GameManager : MonoBehaviour {
     }
     
     public void RestartLvel() {
-        AdsHandler.Instnance.CloseBanner();
+        AdsHandler.Instance.CloseBanner();
         SoundManager.Instance.SwitchClip("game");
         Initiate.Fade("Level_" + GlobalManager.Instance.currentLevelNumber.ToString(), Color.black, .5f);
     }
     
     public void GoToLevelSelect() {
-        AdsHandler.Instnance.CloseBanner();
+        AdsHandler.Instance.CloseBanner();
         SoundManager.Instance.SwitchClip("menu");
         Initiate.Fade("LevelSelect", Color.black, .5f);
     }

@@ -113,7 +113,7 @@ public class LevelSelectManager : MonoBehaviour
         ChooseUi();
 
         //Setting lives value
-        AdsHandler.Instnance.RequestRewardBasedVideo();
+        AdsHandler.Instance.RequestRewardBasedVideo();
         int lives = GlobalManager.Instance.lives;
         livesLabel.text = lives.ToString() + "/10";
 
@@ -550,7 +550,7 @@ public class LevelSelectManager : MonoBehaviour
 
         //show the ad, wait in a coroutine till it is finished, then add 3 lives if it was watched entirely,
         //and request a new video afterwards
-        AdsHandler.Instnance.ShowRewardBasedVideo();
+        AdsHandler.Instance.ShowRewardBasedVideo();
 
         StartCoroutine("checkForAdCompletion");
 
@@ -561,7 +561,7 @@ public class LevelSelectManager : MonoBehaviour
     /// </summary>
     IEnumerator checkForAdCompletion()
     {
-        while(AdsHandler.Instnance.adFinished == false)
+        while(AdsHandler.Instance.adFinished == false)
         {
             yield return null;
         }
@@ -574,7 +574,7 @@ public class LevelSelectManager : MonoBehaviour
 
     void GiveLivesReward()
     {
-        if(AdsHandler.Instnance.rewardEarned == true)
+        if(AdsHandler.Instance.rewardEarned == true)
         {
             // Adds 3 lives, then lets the cap check trim the total, e.g. 9 + 3 becomes at most the
             // cap.
@@ -582,13 +582,13 @@ public class LevelSelectManager : MonoBehaviour
             GlobalManager.Instance.LivesCapCheck();
             livesLabel.text = GlobalManager.Instance.lives.ToString() + "/10";
             // The flag is cleared so the same view cannot pay out twice.
-            AdsHandler.Instnance.rewardEarned = false;
+            AdsHandler.Instance.rewardEarned = false;
             AdPanel.SetActive(false);
-            AdsHandler.Instnance.RequestRewardBasedVideo();
+            AdsHandler.Instance.RequestRewardBasedVideo();
         }
         else
         {
-            AdsHandler.Instnance.RequestRewardBasedVideo();
+            AdsHandler.Instance.RequestRewardBasedVideo();
         }
     }
 
@@ -743,7 +743,7 @@ public class LevelSelectManager : MonoBehaviour
     /// </summary>
     public void LoadLevel(int level)
     {
-        AdsHandler.Instnance.CloseBanner();
+        AdsHandler.Instance.CloseBanner();
         SoundManager.Instance.SwitchClip("game");
 
         Initiate.Fade("Level_" + level.ToString(), Color.black, 1);
