@@ -17,8 +17,8 @@ public class Coin : MonoBehaviour
     {
         // The particle is spawned at the coin and then unparented, so it survives the coin being
         // destroyed below.
-        GameObject patricle = Instantiate(coinPSPrefab, this.transform);
-        patricle.transform.SetParent(null);
+        GameObject particle = Instantiate(coinPSPrefab, this.transform);
+        particle.transform.SetParent(null);
         // The pickup is counted before Destroy; Destroy only takes effect at the end of the frame.
         GameManager.Instance.CoinPickedUp();
         Destroy(this.gameObject);

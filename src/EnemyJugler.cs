@@ -4,10 +4,7 @@ public class EnemyJugler : MonoBehaviour
 {
     public GameObject torchPrefab;
 
-    /// <summary>
-    /// The field is named for shooting, but it drives the "isJugling" trigger.
-    /// </summary>
-    private static readonly int anim_Shooting = Animator.StringToHash("isJugling");
+    private static readonly int anim_Jugling = Animator.StringToHash("isJugling");
 
     Animator animator;
 
@@ -24,7 +21,7 @@ public class EnemyJugler : MonoBehaviour
     }
     public void ThrowTorch()
     {
-        animator.SetTrigger(anim_Shooting);
+        animator.SetTrigger(anim_Jugling);
         GameObject torch = Instantiate(torchPrefab, this.transform);
         torch.transform.SetParent(null);
     }

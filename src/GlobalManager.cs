@@ -127,16 +127,16 @@ public class GlobalManager : MonoBehaviour
         currentLevelIsPassed = tmp.IsLevelPassed;
     }
 
-    public void MakeLevelDataList(List<LevelButton> lSMList)
+    public void MakeLevelDataList(List<LevelButton> levelButtons)
     {
         levelsDataList.Clear();
 
-        // Pairs progress and buttons by index, so lSMList needs at least as many entries as
+        // Pairs progress and buttons by index, so levelButtons needs at least as many entries as
         // levelsProgressList.
         for (int i = 0; i < levelsProgressList.Count; i++)
         {
             Level tmp = new Level(
-                lSMList[i].level,
+                levelButtons[i].level,
                 levelsProgressList[i].IsLevelPassed,
                 levelsProgressList[i].highScore,
                 levelsProgressList[i].AmountOfStars);

@@ -71,14 +71,14 @@ public class ShootingEnemy : MonoBehaviour
         {
             for (int i = 0; i < 10; i++)
             {
-                GameObject bossMissile = Instantiate(bulletPrefab, this.transform);
-                bossMissile.transform.SetParent(null);
+                GameObject bullet = Instantiate(bulletPrefab, this.transform);
+                bullet.transform.SetParent(null);
 
                 Vector2 target = player.transform.position - this.transform.position;
 
-                bossMissile.GetComponent<Rigidbody2D>().MoveRotation(Vector2.SignedAngle(Vector2.right, target)); // SignedAngle is perfect here as it goes -180 -> 180
+                bullet.GetComponent<Rigidbody2D>().MoveRotation(Vector2.SignedAngle(Vector2.right, target)); // SignedAngle is perfect here as it goes -180 -> 180
 
-                bossMissile.GetComponent<Bullet>().velocity = target.normalized;
+                bullet.GetComponent<Bullet>().velocity = target.normalized;
 
                 yield return new WaitForSeconds(0.5f);
             }
