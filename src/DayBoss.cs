@@ -178,51 +178,45 @@ public class DayBoss : MonoBehaviour
                 case 0:
                     if (nitro1 == null)
                     {
-                        GameObject nitroBox1 = Instantiate(TNTBoxPrefab, TNTPoints[i]);
+                        nitro1 = Instantiate(TNTBoxPrefab, TNTPoints[i]);
                         // Unparented so the box stays put in the world rather than following the
                         // spawn point.
-                        nitroBox1.transform.SetParent(null);
-                        nitro1 = nitroBox1;
+                        nitro1.transform.SetParent(null);
                     }
                     break;
                 case 1:
                     if (nitro2 == null)
                     {
-                        GameObject nitroBox2 = Instantiate(TNTBoxPrefab, TNTPoints[i]);
-                        nitroBox2.transform.SetParent(null);
-                        nitro2 = nitroBox2;
+                        nitro2 = Instantiate(TNTBoxPrefab, TNTPoints[i]);
+                        nitro2.transform.SetParent(null);
                     }
                     break;
                 case 2:
                     if (nitro3 == null)
                     {
-                        GameObject nitroBox3 = Instantiate(TNTBoxPrefab, TNTPoints[i]);
-                        nitroBox3.transform.SetParent(null);
-                        nitro3 = nitroBox3;
+                        nitro3 = Instantiate(TNTBoxPrefab, TNTPoints[i]);
+                        nitro3.transform.SetParent(null);
                     }
                     break;
                 case 3:
                     if (nitro4 == null)
                     {
-                        GameObject nitroBox4 = Instantiate(TNTBoxPrefab, TNTPoints[i]);
-                        nitroBox4.transform.SetParent(null);
-                        nitro4 = nitroBox4;
+                        nitro4 = Instantiate(TNTBoxPrefab, TNTPoints[i]);
+                        nitro4.transform.SetParent(null);
                     }
                     break;
                 case 4:
                     if (nitro5 == null)
                     {
-                        GameObject nitroBox5 = Instantiate(TNTBoxPrefab, TNTPoints[i]);
-                        nitroBox5.transform.SetParent(null);
-                        nitro5 = nitroBox5;
+                        nitro5 = Instantiate(TNTBoxPrefab, TNTPoints[i]);
+                        nitro5.transform.SetParent(null);
                     }
                     break;
                 case 5:
                     if (nitro6 == null)
                     {
-                        GameObject nitroBox6 = Instantiate(TNTBoxPrefab, TNTPoints[i]);
-                        nitroBox6.transform.SetParent(null);
-                        nitro6 = nitroBox6;
+                        nitro6 = Instantiate(TNTBoxPrefab, TNTPoints[i]);
+                        nitro6.transform.SetParent(null);
                     }
                     break;
                 default:

@@ -7,14 +7,10 @@ public class FireParticles : MonoBehaviour
     private ParticleSystem ps;
     private BoxCollider2D coll;
 
-    public FireParticles()
-    {
-    }
-
     private void Awake()
     {
-        this.ps = base.GetComponent<ParticleSystem>();
-        this.coll = base.GetComponent<BoxCollider2D>();
+        ps = GetComponent<ParticleSystem>();
+        coll = GetComponent<BoxCollider2D>();
     }
 
     // Use this for initialization
@@ -28,9 +24,9 @@ public class FireParticles : MonoBehaviour
     {
         while (true)
         {
-            this.ps.Play();
-            this.coll.enabled = true;
-            base.Invoke("TurnOffCollider", 2f);
+            ps.Play();
+            coll.enabled = true;
+            Invoke("TurnOffCollider", 2f);
             // Collider stays on 2 of every 5 seconds; Invoke schedules the switch-off
             // independently of the wait, so the 2s must stay below the 5s cycle.
             yield return new WaitForSeconds(5f);
@@ -39,7 +35,7 @@ public class FireParticles : MonoBehaviour
 
     private void TurnOffCollider()
     {
-        this.coll.enabled = false;
+        coll.enabled = false;
     }
 
     private void OnTriggerEnter2D(Collider2D other)

@@ -208,55 +208,49 @@ public class ForestBoss : MonoBehaviour
                     case 0:
                         if (ej1 == null)
                         {
-                            GameObject enemyJugler1 = Instantiate(fireEjPrefab, ejSpawnPoint);
-                            enemyJugler1.transform.SetParent(null);
-                            enemyJugler1.GetComponent<MovingEnemy>().targetPosition = new Vector2(Random.Range(27f, 34f), enemyJugler1.transform.position.y);
-                            ej1 = enemyJugler1;
+                            ej1 = Instantiate(fireEjPrefab, ejSpawnPoint);
+                            ej1.transform.SetParent(null);
+                            ej1.GetComponent<MovingEnemy>().targetPosition = new Vector2(Random.Range(27f, 34f), ej1.transform.position.y);
                         }
                         break;
                     case 1:
                         if (ej2 == null)
                         {
-                            GameObject enemyJugler2 = Instantiate(fireEjLeftPrefab, ejSpawnPoint);
-                            enemyJugler2.transform.SetParent(null);
-                            enemyJugler2.GetComponent<MovingEnemyLeft>().targetPosition = new Vector2(Random.Range(-1f, 7f), enemyJugler2.transform.position.y);
-                            ej2 = enemyJugler2;
+                            ej2 = Instantiate(fireEjLeftPrefab, ejSpawnPoint);
+                            ej2.transform.SetParent(null);
+                            ej2.GetComponent<MovingEnemyLeft>().targetPosition = new Vector2(Random.Range(-1f, 7f), ej2.transform.position.y);
                         }
                         break;
                     case 2:
                         if (ej3 == null)
                         {
-                            GameObject enemyJugler3 = Instantiate(fireEjPrefab, ejSpawnPoint);
-                            enemyJugler3.transform.SetParent(null);
-                            enemyJugler3.GetComponent<MovingEnemy>().targetPosition = new Vector2(Random.Range(27f, 34f), enemyJugler3.transform.position.y);
-                            ej3 = enemyJugler3;
+                            ej3 = Instantiate(fireEjPrefab, ejSpawnPoint);
+                            ej3.transform.SetParent(null);
+                            ej3.GetComponent<MovingEnemy>().targetPosition = new Vector2(Random.Range(27f, 34f), ej3.transform.position.y);
                         }
                         break;
                     case 3:
                         if (ej4 == null)
                         {
-                            GameObject enemyJugler4 = Instantiate(fireEjLeftPrefab, ejSpawnPoint);
-                            enemyJugler4.transform.SetParent(null);
-                            enemyJugler4.GetComponent<MovingEnemyLeft>().targetPosition = new Vector2(Random.Range(-1f, 7f), enemyJugler4.transform.position.y);
-                            ej4 = enemyJugler4;
+                            ej4 = Instantiate(fireEjLeftPrefab, ejSpawnPoint);
+                            ej4.transform.SetParent(null);
+                            ej4.GetComponent<MovingEnemyLeft>().targetPosition = new Vector2(Random.Range(-1f, 7f), ej4.transform.position.y);
                         }
                         break;
                     case 4:
                         if (ej5 == null)
                         {
-                            GameObject enemyJugler5 = Instantiate(fireEjPrefab, ejSpawnPoint);
-                            enemyJugler5.transform.SetParent(null);
-                            enemyJugler5.GetComponent<MovingEnemy>().targetPosition = new Vector2(Random.Range(27f, 34f), enemyJugler5.transform.position.y);
-                            ej5 = enemyJugler5;
+                            ej5 = Instantiate(fireEjPrefab, ejSpawnPoint);
+                            ej5.transform.SetParent(null);
+                            ej5.GetComponent<MovingEnemy>().targetPosition = new Vector2(Random.Range(27f, 34f), ej5.transform.position.y);
                         }
                         break;
                     case 5:
                         if (ej6 == null)
                         {
-                            GameObject enemyJugler6 = Instantiate(fireEjLeftPrefab, ejSpawnPoint);
-                            enemyJugler6.transform.SetParent(null);
-                            enemyJugler6.GetComponent<MovingEnemyLeft>().targetPosition = new Vector2(Random.Range(-1f, 7f), enemyJugler6.transform.position.y);
-                            ej6 = enemyJugler6;
+                            ej6 = Instantiate(fireEjLeftPrefab, ejSpawnPoint);
+                            ej6.transform.SetParent(null);
+                            ej6.GetComponent<MovingEnemyLeft>().targetPosition = new Vector2(Random.Range(-1f, 7f), ej6.transform.position.y);
                         }
                         break;
                     default:

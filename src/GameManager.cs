@@ -141,9 +141,8 @@ public class GameManager : MonoBehaviour {
         // The index comes straight from charSelected, so it must be a valid index into
         // normalCharsList. Spawned under the spawn point to take its position, then detached so it
         // moves freely.
-        GameObject temp = Instantiate(normalCharsList[GlobalManager.Instance.charSelected], playerSpawnPoint);
-        player = temp;
-        temp.transform.SetParent(null);
+        player = Instantiate(normalCharsList[GlobalManager.Instance.charSelected], playerSpawnPoint);
+        player.transform.SetParent(null);
         
         if (levelType == LevelType.normal) {
             gameDinamytePanel.SetActive(true);
@@ -346,7 +345,7 @@ public class GameManager : MonoBehaviour {
         gameIsWon = true;
         
         Instantiate(gameWonPSPrefab, Camera.main.transform);
-        gameWinText.gameObject.SetActive(true);
+        gameWinText.SetActive(true);
         
         if (levelType == LevelType.normal) {
             gameWinText.GetComponent<LocalizedText>().key = "citySaved_label";
@@ -505,7 +504,7 @@ public class GameManager : MonoBehaviour {
         StartCoroutine("GOBooms");
         // The player object is destroyed, so calls to PauseGame or other methods that use player
         // after this would fail.
-        Destroy(player.gameObject);
+        Destroy(player);
         
         Invoke("ShowGameOverUI", 1.5f);
         

@@ -91,8 +91,7 @@ public class GlobalManager : MonoBehaviour
         }
 
         // With lockTime 0 this is ten minutes minus the current tick count, a large negative span.
-        long tmpTime = ((lockTime + waitTime.Ticks) - DateTime.Now.Ticks);
-        timeRemaining = new System.TimeSpan(tmpTime);
+        timeRemaining = new TimeSpan(lockTime + waitTime.Ticks - DateTime.Now.Ticks);
     }
 
     void OnApplicationQuit()
@@ -135,13 +134,11 @@ public class GlobalManager : MonoBehaviour
         // levelsProgressList.
         for (int i = 0; i < levelsProgressList.Count; i++)
         {
-            Level tmp = new Level(
+            levelsDataList.Add(new Level(
                 levelButtons[i].level,
                 levelsProgressList[i].IsLevelPassed,
                 levelsProgressList[i].highScore,
-                levelsProgressList[i].AmountOfStars);
-
-            levelsDataList.Add(tmp);
+                levelsProgressList[i].AmountOfStars));
         }
     }
 

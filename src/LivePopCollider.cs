@@ -9,7 +9,7 @@ public class LivePopCollider : MonoBehaviour
 
     void Awake()
     {
-        box = GetComponentInParent<LiveBox>() as LiveBox;
+        box = GetComponentInParent<LiveBox>();
     }
 
     private void OnCollisionEnter2D(Collision2D coll)

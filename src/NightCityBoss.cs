@@ -232,49 +232,43 @@ public class NightCityBoss : MonoBehaviour
                 case 0:
                     if (nitro1 == null)
                     {
-                        GameObject nitro = Instantiate(nitroBoxPrefab, nitroPoints[i]);
-                        nitro.transform.SetParent(null);
-                        nitro1 = nitro;
+                        nitro1 = Instantiate(nitroBoxPrefab, nitroPoints[i]);
+                        nitro1.transform.SetParent(null);
                     }
                     break;
                 case 1:
                     if (nitro2 == null)
                     {
-                        GameObject nitro = Instantiate(nitroBoxPrefab, nitroPoints[i]);
-                        nitro.transform.SetParent(null);
-                        nitro2 = nitro;
+                        nitro2 = Instantiate(nitroBoxPrefab, nitroPoints[i]);
+                        nitro2.transform.SetParent(null);
                     }
                     break;
                 case 2:
                     if (nitro3 == null)
                     {
-                        GameObject nitro = Instantiate(nitroBoxPrefab, nitroPoints[i]);
-                        nitro.transform.SetParent(null);
-                        nitro3 = nitro;
+                        nitro3 = Instantiate(nitroBoxPrefab, nitroPoints[i]);
+                        nitro3.transform.SetParent(null);
                     }
                     break;
                 case 3:
                     if (nitro4 == null)
                     {
-                        GameObject nitro = Instantiate(nitroBoxPrefab, nitroPoints[i]);
-                        nitro.transform.SetParent(null);
-                        nitro4 = nitro;
+                        nitro4 = Instantiate(nitroBoxPrefab, nitroPoints[i]);
+                        nitro4.transform.SetParent(null);
                     }
                     break;
                 case 4:
                     if (nitro5 == null)
                     {
-                        GameObject nitro = Instantiate(nitroBoxPrefab, nitroPoints[i]);
-                        nitro.transform.SetParent(null);
-                        nitro5 = nitro;
+                        nitro5 = Instantiate(nitroBoxPrefab, nitroPoints[i]);
+                        nitro5.transform.SetParent(null);
                     }
                     break;
                 case 5:
                     if (nitro6 == null)
                     {
-                        GameObject nitro = Instantiate(nitroBoxPrefab, nitroPoints[i]);
-                        nitro.transform.SetParent(null);
-                        nitro6 = nitro;
+                        nitro6 = Instantiate(nitroBoxPrefab, nitroPoints[i]);
+                        nitro6.transform.SetParent(null);
                     }
                     break;
                 default:

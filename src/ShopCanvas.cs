@@ -61,7 +61,7 @@ public class ShopCanvas : MonoBehaviour {
         }
 
         // Added after all characters, so the coming-soon tile is always the last entry.
-        GameObject comingsoon = Instantiate(comingSoonPrefab, shopContent);
+        Instantiate(comingSoonPrefab, shopContent);
 
         // Owned values are used as indices into charList, so each must be a valid list position.
         foreach (int c in GlobalManager.Instance.charsOwned) {
