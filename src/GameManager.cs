@@ -118,8 +118,6 @@ public class GameManager : MonoBehaviour {
     public List<GameObject> dinamyteList = new List<GameObject>();
     public List<GameObject> starsList = new List<GameObject>();
     public List<GameObject> normalCharsList = new List<GameObject>();
-    
-    private static Dictionary<string, int> bp;
 
     void Awake() {
         

@@ -340,7 +340,7 @@ public class GlobalManager : MonoBehaviour
         thirdTownStars = 0;
 
         // One empty entry per level; Read and Save rely on this count.
-        for (int i = 0; i < 30; i++)
+        for (int i = 0; i < amountOfLevels; i++)
         {
             levelsProgressList.Add(new LevelProgress());
         }

@@ -372,7 +372,7 @@ public class Player : MonoBehaviour
     {
         // Setting jumpDuration to the threshold stops the upward boost; once the threshold is
         // exceeded the jump turns into a fall, and the double jump is used up.
-        jumpDuration = 0.25f;
+        jumpDuration = jumpDurationThreshold;
         usedSecondJump = true;
     }
 
