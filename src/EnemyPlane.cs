@@ -24,7 +24,7 @@ public class EnemyPlane : MonoBehaviour
         currentState = FlyState.attack;
 
         // Requires an object named AirBombZone in the scene; bombs are parented to it.
-        bombParent = GameObject.Find("AirBombZone").GetComponent<Transform>();
+        bombParent = GameObject.Find("AirBombZone").transform;
         rb2d = GetComponent<Rigidbody2D>();
         Invoke("StartBombing", 1.1f);
     }

@@ -186,7 +186,7 @@ public class ForestBoss : MonoBehaviour
             {
                 // Stones spawn at this boss's first child, so the child order in the hierarchy
                 // matters.
-                GameObject stone = Instantiate(stonePrefab, transform.GetChild(0).transform);
+                GameObject stone = Instantiate(stonePrefab, transform.GetChild(0));
                 stone.transform.SetParent(null);
                 yield return new WaitForSeconds(.3f);
             }
